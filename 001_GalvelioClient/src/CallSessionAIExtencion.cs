@@ -1,0 +1,18 @@
+using System.Drawing;
+using System.Reactive;
+using System.Reactive.Concurrency;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using System.Security.Cryptography.X509Certificates;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interop;
+using System.Windows.Media;
+using System.Windows.Threading;
+using GalvelioClient.Common;
+using GalvelioClient.Managers;
+using GalvelioClient.Service;
+using Color = System.Drawing.Color;
+using Image = System.Windows.Controls.Image;
+using Point = System.Windows.Point;
+using UIElement = System.Windows.UIElement;

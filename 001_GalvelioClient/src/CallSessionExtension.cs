@@ -1,0 +1,13 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interop;
+using System.Windows.Media.Animation;
+using GalvelioClient.Common;
+using GalvelioClient.Managers;
+using GalvelioClient.Service;
+using GalvelioClient.ViewModel;
+using VellaLix.Module.RestAPI;
+using VellaLix.Service.Service;
+using VellaLix.Service.Service.IService;
+using UICommons.Base;
+using static VellaLix.Service.Service.MyMeetingService;

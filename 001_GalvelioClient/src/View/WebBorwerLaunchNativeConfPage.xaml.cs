@@ -1,0 +1,41 @@
+using GalvelioClient.ViewModel;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace GalvelioClient.View
+{
+    /// <summary>
+    /// WebBorwerLaunchNativeConfPage.xaml 的交互逻辑
+    /// </summary>
+    public partial class WebBorwerLaunchNativeConfPage : Page
+    {
+        private static log4net.ILog log = log4net.LogManager.GetLogger(typeof(WebBorwerLaunchNativeConfPage).Name);
+        public WebBorwerLaunchNativeConfPage()
+        {
+            InitializeComponent();
+        }
+
+        internal void Init()
+        {
+            DataContext = DataManager.GetInstance();
+        }
+
+        private void WhatisMeetingRoom_MouseUp(object sender, MouseButtonEventArgs e)
+        {
+            // The title resource is shown without its full-width question mark "？".
+            string title = Application.Current.FindResource("WhatisCloudMeetingRoom").ToString().Replace("？", "");
+            string content = Application.Current.FindResource("CloudMeetingRoomExplan").ToString();
+            CustomMessageBox.Show(title,content ,StartMeeting);
+        }
+
+        private void StartMeeting_Click(object sender, RoutedEventArgs e)
+        {
+            // This dials the user's own cloud meeting room number and logs that number after the
+            // call is prepared.
+            AppUIState.getIntance().PrepareToMakeCall(AppUIState.getIntance().CloudMeetingRoom.meetingNumber);
+            log.Info(string.Format("WebBorwerLaunchNativeConfPage call meeting room:{0}", AppUIState.getIntance().CloudMeetingRoom.meetingNumber));
+        }
+    }
+}
