@@ -1,0 +1,10 @@
+namespace VellaLix.Module.RestAPI
+{
+    /// <summary>
+    /// A scheduled meeting; empty when there is none.
+    /// </summary>
+    public class MeetingRoomScheduledCallData
+    {
+        public string conferenceNumber;
+    }
+}

@@ -1,0 +1,155 @@
+// Stand-in for the vendor's native video SDK (see README): the engine keeps the state the client
+// asks for (chosen devices, running cameras, preview mirroring, the current call) and raises the
+// call-state and content-state events; it captures and sends no media.
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
+using System.Windows;
+
+namespace WinXYSDK
+{
+    public class MediaEngineManaged
+    {
+        /// <summary>
+        /// The appSettings key that lists the cameras this stand-in offers, separated by ';'.
+        /// </summary>
+        public const string CamerasSetting = "WinXYSDK.Cameras";
+
+        private readonly string serverUrl;
+        private readonly Dictionary<VideoCaptureOrdinalManaged, string> chosenCameras = new Dictionary<VideoCaptureOrdinalManaged, string>();
+        private readonly HashSet<VideoCaptureOrdinalManaged> runningCameras = new HashSet<VideoCaptureOrdinalManaged>();
+        private readonly Dictionary<VideoCaptureOrdinalManaged, bool> previewFlipping = new Dictionary<VideoCaptureOrdinalManaged, bool>();
+        private VideoElements videoElements;
+
+        public event Action<MediaDevTypeManaged, MediaDevEventManaged> MediaDeviceChanged;
+
+        /// <summary>
+        /// The call URL, and whether the call is now connected.
+        /// </summary>
+        public event Action<string, bool> CallStateChanged;
+
+        public event Action<ContentStateInfoManaged> ContentStateChanged;
+
+        /// <summary>
+        /// serverUrl is the meeting server's root, where content is uploaded to.
+        /// </summary>
+        public MediaEngineManaged(string serverUrl)
+        {
+            this.serverUrl = serverUrl;
+        }
+
+        public string CurrentCallUrl { get; private set; }
+
+        public bool CurrentCallContentOnly { get; private set; }
+
+        public bool CurrentCallAudioMute { get; private set; }
+
+        public bool CurrentCallVideoMute { get; private set; }
+
+        public MediaDevInfoManaged[] GetVideoCaptureDevList()
+        {
+            string names = ConfigurationManager.AppSettings[CamerasSetting] ?? string.Empty;
+            return names.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(name => new MediaDevInfoManaged { devFriendlyName = name.Trim(), symbolicLink = "camera:" + name.Trim() })
+                .ToArray();
+        }
+
+        public void ChooseDevice(ChooseDevParamManaged param)
+        {
+            chosenCameras[param.vidCapOrdinal] = param.symbolicLink;
+        }
+
+        public string GetChosenCamera(VideoCaptureOrdinalManaged ordinal)
+        {
+            string link;
+            return chosenCameras.TryGetValue(ordinal, out link) ? link : null;
+        }
+
+        public void StartCamera(VideoCaptureOrdinalManaged ordinal)
+        {
+            runningCameras.Add(ordinal);
+        }
+
+        public void StopCamera(VideoCaptureOrdinalManaged ordinal)
+        {
+            runningCameras.Remove(ordinal);
+        }
+
+        public bool IsCameraRunning(VideoCaptureOrdinalManaged ordinal)
+        {
+            return runningCameras.Contains(ordinal);
+        }
+
+        public void SetLocalPreviewFlipping(VideoCaptureOrdinalManaged ordinal, bool flip)
+        {
+            previewFlipping[ordinal] = flip;
+        }
+
+        /// <summary>
+        /// The element a camera ordinal's video is shown in; the same one on every call.
+        /// </summary>
+        public FrameworkElement GetVideoElement(VideoCaptureOrdinalManaged ordinal)
+        {
+            if (videoElements == null)
+            {
+                videoElements = new VideoElements();
+            }
+            return videoElements.Get(ordinal);
+        }
+
+        /// <summary>
+        /// Records the call and reports it connected; a content-only call then asks for the screen
+        /// content to be uploaded to the server.
+        /// </summary>
+        public void MakeCall(string callUrl, bool contentOnly, bool audioMute, bool videoMute)
+        {
+            CurrentCallUrl = callUrl;
+            CurrentCallContentOnly = contentOnly;
+            CurrentCallAudioMute = audioMute;
+            CurrentCallVideoMute = videoMute;
+            CallStateChanged?.Invoke(callUrl, true);
+            if (contentOnly)
+            {
+                ContentStateChanged?.Invoke(new ContentStateInfoManaged
+                {
+                    contentState = ContentStateManaged.ContentReceiveAttempt,
+                    restUrl = serverUrl,
+                    contentResourceId = Guid.NewGuid().ToString("N"),
+                    contentKey = Guid.NewGuid().ToString("N")
+                });
+            }
+        }
+
+        public void DropCall()
+        {
+            string callUrl = CurrentCallUrl;
+            if (callUrl == null)
+            {
+                return;
+            }
+            CurrentCallUrl = null;
+            CallStateChanged?.Invoke(callUrl, false);
+            ContentStateChanged?.Invoke(new ContentStateInfoManaged { contentState = ContentStateManaged.ContentIdle });
+        }
+
+        /// <summary>
+        /// Kept apart from the engine so that the engine loads where WPF does not.
+        /// </summary>
+        private class VideoElements
+        {
+            private readonly Dictionary<VideoCaptureOrdinalManaged, VideoHWND> elements = new Dictionary<VideoCaptureOrdinalManaged, VideoHWND>();
+
+            public FrameworkElement Get(VideoCaptureOrdinalManaged ordinal)
+            {
+                VideoHWND element;
+                if (!elements.TryGetValue(ordinal, out element))
+                {
+                    element = new VideoHWND();
+                    elements[ordinal] = element;
+                }
+                return element;
+            }
+        }
+    }
+}
