@@ -16,7 +16,7 @@ namespace WinXYSDK
         /// </summary>
         public const string CamerasSetting = "WinXYSDK.Cameras";
 
-        private readonly string serverUrl;
+        private string serverUrl;
         private readonly Dictionary<VideoCaptureOrdinalManaged, string> chosenCameras = new Dictionary<VideoCaptureOrdinalManaged, string>();
         private readonly HashSet<VideoCaptureOrdinalManaged> runningCameras = new HashSet<VideoCaptureOrdinalManaged>();
         private readonly Dictionary<VideoCaptureOrdinalManaged, bool> previewFlipping = new Dictionary<VideoCaptureOrdinalManaged, bool>();
@@ -34,7 +34,7 @@ namespace WinXYSDK
         /// <summary>
         /// serverUrl is the meeting server's root, where content is uploaded to.
         /// </summary>
-        public MediaEngineManaged(string serverUrl)
+        public void Init(string serverUrl)
         {
             this.serverUrl = serverUrl;
         }
@@ -60,12 +60,6 @@ namespace WinXYSDK
             chosenCameras[param.vidCapOrdinal] = param.symbolicLink;
         }
 
-        public string GetChosenCamera(VideoCaptureOrdinalManaged ordinal)
-        {
-            string link;
-            return chosenCameras.TryGetValue(ordinal, out link) ? link : null;
-        }
-
         public void StartCamera(VideoCaptureOrdinalManaged ordinal)
         {
             runningCameras.Add(ordinal);
@@ -74,11 +68,6 @@ namespace WinXYSDK
         public void StopCamera(VideoCaptureOrdinalManaged ordinal)
         {
             runningCameras.Remove(ordinal);
-        }
-
-        public bool IsCameraRunning(VideoCaptureOrdinalManaged ordinal)
-        {
-            return runningCameras.Contains(ordinal);
         }
 
         public void SetLocalPreviewFlipping(VideoCaptureOrdinalManaged ordinal, bool flip)
