@@ -3,7 +3,7 @@ using System.Windows;
 using Newtonsoft.Json;
 using VellaLix;
 using static GalvelioClient.CommonDebugConfig;
-using WinRTCSDK;
+using WinXYSDK;
 using System.Runtime.CompilerServices;
 using log4net.Config;
 using GalvelioClient.Control;

@@ -1,5 +1,4 @@
 using GalvelioClient.Common;
-using VellaLix.Mamanger.Log;
 using WinXYSDK;
 
 namespace GalvelioClient.Service

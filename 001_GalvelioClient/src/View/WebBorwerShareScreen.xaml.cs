@@ -1,6 +1,4 @@
 using log4net.Repository.Hierarchy;
-using GalvelioClient.View.Home;
-using GalvelioClient.View.NForm;
 using GalvelioClient.View.Utils;
 using GalvelioClient.ViewModel;
 using VellaLix.Service;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using VellaLix;
 using System.Windows;
-using Network;
 using System.Reactive.Linq;
 using System.Windows.Forms.Integration;
 using System.Windows.Forms;
@@ -13,7 +12,7 @@ namespace GalvelioClient.ViewModel
     /// Each list starts as null, and each of its Has* flags stays false until a collection with at
     /// least one entry is set.
     /// </summary>
-    class CallStatisticViewModel : GalvelioClient.View.XyObservableObject
+    class CallStatisticViewModel : GalaSoft.MvvmLight.ObservableObject
     {
         private ObservableCollection<CallStatictisLineItems> mNetworkDetectStatictis = null;
         private ObservableCollection<CallStatictisLineItems> mContentStatictis = null;

@@ -1,4 +1,5 @@
 using GalvelioClient.Control;
+using GalaSoft.MvvmLight;
 using VellaLix.Module.RestAPI;
 using System;
 using System.Windows.Media.Imaging;

@@ -1,5 +1,3 @@
-using VellaLix.Module.ConfigurationManagement;
-using VellaLix.Utils.Log;
 using System.ComponentModel;
 using System.Runtime.Serialization.Json;
 using System.Windows;

@@ -9,17 +9,11 @@ using System.Windows.Media;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Threading;
-using GalvelioClient.View.MainWindows.ConferenceDetail;
-using GalvelioClient.View.MainWindows.ControlMessageBox;
-using GalvelioClient.View.ManualPage;
-using GalvelioClient.View.Session;
 using GalvelioClient.View.Utils;
 using GalvelioClient.ViewModel;
 using VellaLix;
-using VellaLix.Define;
 using VellaLix.Service;
 using VellaLix.Service.Implement;
-using VellaLix.Service.Utils;
 
 namespace GalvelioClient.View.MainWindows {
   /// <summary>

@@ -1,7 +1,6 @@
 using GalvelioClient.View.Utils;
 using GalvelioClient.ViewModel;
 using VellaLix.Service;
-using VellaLix.Web;
 using System;
 using System.ComponentModel;
 using System.Windows;

@@ -1,5 +1,3 @@
-using GalvelioClient.View.Home;
-using GalvelioClient.View.NForm;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -11,9 +9,7 @@ using GalvelioClient.ViewModel;
 using System.Security.Policy;
 using System.Web;
 using VellaLix.Service;
-using VellaLix.Web;
 using GalvelioClient.View.Utils;
-using GalvelioClient.View.VideoConfPages;
 using WinXYSDK;
 
 namespace GalvelioClient.View.PopupWindows

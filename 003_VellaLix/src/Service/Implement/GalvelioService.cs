@@ -56,6 +56,14 @@ namespace VellaLix.Service.Implement
             engine.ContentStateChanged += info => contentMgr?.onPictureSharingStateChanged(info);
         }
 
+        /// <summary>
+        /// The signed-in session: its loginData is the sign-in answer, null before sign-in.
+        /// </summary>
+        public Module.RestAPI.RestAPI Session
+        {
+            get { return session; }
+        }
+
         #region local store
 
         /// <summary>
