@@ -8,9 +8,41 @@ using System.Runtime.CompilerServices;
 using log4net.Config;
 using GalvelioClient.Control;
 using log4net;
+using System.Configuration;
+using GalvelioClient.Common;
+using GalvelioClient.Service;
+using GalvelioClient.View;
+using VellaLix.Service;
 
 namespace GalvelioClient
 {
+    /// <summary>
+    /// The start: logging, the UI language, the data migration, then the main window and the
+    /// sign-in with the account of the application settings; the window shows once it is answered.
+    /// </summary>
+    public partial class App : Application
+    {
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            XmlConfigurator.Configure();
+            LanguageService.GetService().InitLanguageConfig();
+            new DataUpdateHelper().CheckUpdate();
+            MainWindow = new MainWindow();
+            GalvelioServiceFactory.getGalvelioService().restLogin(DatabaseService.GetService().AddressInfo,
+                ConfigurationManager.AppSettings["Account"], ConfigurationManager.AppSettings["Password"]);
+        }
+
+        /// <summary>
+        /// Hangs up, which also stops a screen share's upload.
+        /// </summary>
+        protected override void OnExit(ExitEventArgs e)
+        {
+            GalvelioServiceFactory.getGalvelioService().EndCall();
+            base.OnExit(e);
+        }
+    }
+
     class ProxyConfig
     {
         public bool enable;
