@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Threading;
 using System.Web;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -70,19 +69,26 @@ namespace MeetingServer
         public void Start()
         {
             listener.Start();
-            new Thread(() =>
+            listener.BeginGetContext(OnContext, null);
+        }
+
+        private void OnContext(IAsyncResult accepted)
+        {
+            HttpListenerContext context;
+            try
             {
-                while (listener.IsListening)
-                {
-                    try
-                    {
-                        HttpListenerContext context = listener.GetContext();
-                        ThreadPool.QueueUserWorkItem(_ => Handle(context));
-                    }
-                    catch (HttpListenerException) { }
-                    catch (ObjectDisposedException) { }
-                }
-            }) { IsBackground = true }.Start();
+                context = listener.EndGetContext(accepted);
+            }
+            catch (HttpListenerException)
+            {
+                return;
+            }
+            catch (ObjectDisposedException)
+            {
+                return;
+            }
+            listener.BeginGetContext(OnContext, null);
+            Handle(context);
         }
 
         public void Stop()
