@@ -12,7 +12,7 @@ using Xunit;
 namespace Galvelio.Tests
 {
     /// <summary>
-    /// The meeting server stand-in on a free port of this machine, with two accounts; tests that
+    /// The meeting server stand-in on a free port of this machine, with an account; tests that
     /// use it run one at a time, since the service and its sign-in are shared.
     /// </summary>
     public class ServerFixture : IDisposable
@@ -28,7 +28,6 @@ namespace Galvelio.Tests
             probe.Stop();
             Server = new Server(port);
             Server.AddAccount(new Account { Name = "alice", Password = "pw", DisplayName = "Alice", Number = "10001", MeetingRoom = "9001" });
-            Server.AddAccount(new Account { Name = "bob", Password = "pw", DisplayName = "Bob", Number = "10002", MeetingRoom = "9002", Enterprise = true });
             Server.AddSchedule("alice", "9002", 2000);
             Server.Start();
             Address = new DBAddressInfo { mServerAddress = "127.0.0.1", mHttpPort = port };
@@ -40,13 +39,28 @@ namespace Galvelio.Tests
         public RxHttpResult<LoginResponse> SignIn(string account, string password)
         {
             var service = GalvelioServiceFactory.getGalvelioService();
-            var answer = new TaskCompletionSource<RxHttpResult<LoginResponse>>();
-            Action<RxHttpResult<LoginResponse>> handler = r => answer.TrySetResult(r);
-            service.LoginResult += handler;
-            service.restLogin(Address, account, password);
-            Assert.True(answer.Task.Wait(10000));
-            service.LoginResult -= handler;
-            return answer.Task.Result;
+            return Raised<RxHttpResult<LoginResponse>>(h => service.LoginResult += h, h => service.LoginResult -= h,
+                () => service.restLogin(Address, account, password));
+        }
+
+        /// <summary>
+        /// What the event passes on when the call makes the service raise it.
+        /// </summary>
+        public static T Raised<T>(Action<Action<T>> add, Action<Action<T>> remove, Action call)
+        {
+            var raised = new TaskCompletionSource<T>();
+            Action<T> handler = r => raised.TrySetResult(r);
+            add(handler);
+            try
+            {
+                call();
+                Assert.True(raised.Task.Wait(10000));
+                return raised.Task.Result;
+            }
+            finally
+            {
+                remove(handler);
+            }
         }
 
         public void Dispose()
