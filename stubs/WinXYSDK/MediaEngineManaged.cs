@@ -88,11 +88,12 @@ namespace WinXYSDK
         }
 
         /// <summary>
-        /// Records the call and reports it connected; a content-only call then asks for the screen
-        /// content to be uploaded to the server.
+        /// Ends the current call, records the new one and reports it connected; a content-only call
+        /// then asks for the screen content to be uploaded to the server.
         /// </summary>
         public void MakeCall(string callUrl, bool contentOnly, bool audioMute, bool videoMute)
         {
+            DropCall();
             CurrentCallUrl = callUrl;
             CurrentCallContentOnly = contentOnly;
             CurrentCallAudioMute = audioMute;
