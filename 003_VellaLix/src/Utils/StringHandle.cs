@@ -15,12 +15,13 @@ namespace VellaLix.Utils
             {
                 return string.Empty;
             }
-            int start = ("&" + query.TrimStart('?')).IndexOf("&" + name, StringComparison.Ordinal);
+            string parameters = "&" + query.TrimStart('?');
+            int start = parameters.IndexOf("&" + name, StringComparison.Ordinal);
             if (start < 0)
             {
                 return string.Empty;
             }
-            string rest = query.TrimStart('?').Substring(start + name.Length);
+            string rest = parameters.Substring(start + 1 + name.Length);
             int end = rest.IndexOf('&');
             return end < 0 ? rest : rest.Substring(0, end);
         }
