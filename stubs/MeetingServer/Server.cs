@@ -148,8 +148,8 @@ namespace MeetingServer
                     else if (route == "GET " + Api + "/meeting/schedule/next")
                     {
                         long time = long.Parse(query["time"]);
-                        var next = user.Schedules.Where(s => s.Key > time).OrderBy(s => s.Key).Select(s => s.Value).FirstOrDefault();
-                        body = JsonConvert.SerializeObject(new { conferenceNumber = next });
+                        var next = user.Schedules.Where(s => s.Key > time).OrderBy(s => s.Key).FirstOrDefault();
+                        body = JsonConvert.SerializeObject(new { conferenceNumber = next.Value, startTime = next.Key });
                     }
                     else
                     {

@@ -34,6 +34,7 @@ namespace Galvelio.Tests
                 h => service.ShareCodeResult += h, h => service.ShareCodeResult -= h, () => service.restGetShareCodeInfo("10001"));
 
             Assert.Equal("9002", next.Data.conferenceNumber);
+            Assert.Equal(2000, next.Data.startTime);
             Assert.Null(none.Data.conferenceNumber);
             Assert.False(string.IsNullOrEmpty(code.Data.shareCode));
             Assert.InRange(code.Data.storeDuration, 1, 300);

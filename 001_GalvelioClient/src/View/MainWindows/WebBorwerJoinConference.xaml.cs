@@ -27,6 +27,15 @@ namespace GalvelioClient.View.MainWindows {
       InitializeComponent();
       Loaded += WebBorwerJoinConference_Loaded;
       DataContext = DataManager.GetInstance();
+      DataManager.GetInstance().PropertyChanged += (s, e) => {
+        if (e.PropertyName == "ScheduledData") {
+          // The row shows the next scheduled meeting, and is hidden while there is none.
+          var scheduled = DataManager.GetInstance().ScheduledData;
+          scheduleGrid.Visibility = scheduled?.conferenceNumber == null ? Visibility.Collapsed : Visibility.Visible;
+          ScheduName.Text = scheduled?.conferenceNumber;
+          ScheduTime.Text = DateTimeOffset.FromUnixTimeMilliseconds(scheduled?.startTime ?? 0).LocalDateTime.ToString("yyyy-MM-dd HH:mm");
+        }
+      };
     }
 
     private void WebBorwerJoinConference_Loaded(object sender, RoutedEventArgs e) {
@@ -36,6 +45,8 @@ namespace GalvelioClient.View.MainWindows {
       // conference add page.
       currentWindow.KeyDown += HandleKeyPress;
       defaultSelectionBrush = InputNumber.SelectionBrush;
+      cb_joinCloseCamera.IsChecked = DataManager.GetInstance().InCallVideoMute;
+      cb_joinMute.IsChecked = DataManager.GetInstance().InCallMicMute;
       log.Info(string.Format("WebBorwerJoinConference_Loaded,defaultSelectionBrush value:{0}", defaultSelectionBrush));
       var currentTime = AppUtils.ConvertToUnixTimestamp(DateTime.Now);
       //获取日程接口
@@ -241,6 +252,7 @@ namespace GalvelioClient.View.MainWindows {
       var InputText = InputNumber.Text;
       if (string.IsNullOrEmpty(InputText)) {
         DataManager.GetInstance().SelectHistory = null;
+        DataManager.GetInstance().CheckContains("");
         ClearHitvalueColor();
         // The selection brush is hidden while the box is empty and restored from the brush
         // captured on Loaded.
@@ -265,6 +277,8 @@ namespace GalvelioClient.View.MainWindows {
         CheckEmptyString(InputText);
 
         DataManager.GetInstance().CheckContains(InputText);
+        // The new filter drops the list's item containers; laying it out makes the ones shown.
+        ListBoxHistory.UpdateLayout();
         //定义匹配历史记录数组
         List<TextBlock> tempListBlock = new List<TextBlock>();
         tempListBlock.AddRange(AppUtils.FindChild<TextBlock>(this, "tbDisplayname"));

@@ -6,5 +6,9 @@ namespace VellaLix.Module.RestAPI
     public class MeetingRoomScheduledCallData
     {
         public string conferenceNumber;
+        /// <summary>
+        /// The start, in milliseconds since the Unix epoch.
+        /// </summary>
+        public long startTime;
     }
 }
