@@ -17,7 +17,7 @@ using VellaLix.Service;
 namespace GalvelioClient
 {
     /// <summary>
-    /// The start: logging, the UI language, the data migration, then the main window and the
+    /// The start: logging, the data migration, the UI language, then the main window and the
     /// sign-in with the account of the application settings; the window shows once it is answered.
     /// </summary>
     public partial class App : Application
@@ -26,8 +26,9 @@ namespace GalvelioClient
         {
             base.OnStartup(e);
             XmlConfigurator.Configure();
-            LanguageService.GetService().InitLanguageConfig();
+            // The migration runs before anything makes the service, which reads the store it copies.
             new DataUpdateHelper().CheckUpdate();
+            LanguageService.GetService().InitLanguageConfig();
             MainWindow = new MainWindow();
             GalvelioServiceFactory.getGalvelioService().restLogin(DatabaseService.GetService().AddressInfo,
                 ConfigurationManager.AppSettings["Account"], ConfigurationManager.AppSettings["Password"]);
