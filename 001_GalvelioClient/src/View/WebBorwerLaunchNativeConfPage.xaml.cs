@@ -1,4 +1,5 @@
 using GalvelioClient.ViewModel;
+using GalvelioClient.ViewModel.Data;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -20,6 +21,8 @@ namespace GalvelioClient.View
         internal void Init()
         {
             DataContext = DataManager.GetInstance();
+            meetingName.Text = AccountService.GetService().LoginResponse?.userProfile?.displayName;
+            meetingNumber.Text = AppUIState.getIntance().CloudMeetingRoom.meetingNumber;
         }
 
         private void WhatisMeetingRoom_MouseUp(object sender, MouseButtonEventArgs e)
