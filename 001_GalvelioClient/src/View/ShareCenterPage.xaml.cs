@@ -43,6 +43,7 @@ namespace GalvelioClient.View
             // than once per navigation.
             Utils.EventHelper.RemoveAllEventHandlers(mWebBrowserOverlay);
             mWebBrowserOverlay.DelegateNavigating += MWebBrowserOverlay_DelegateNavigating;
+            mWebBrowserOverlay.DelegateKeyDown += WebBrowser_KeyDown;
             string url = GetShareCenterUrl();
             // Stored even when empty; F5 then skips the reload because of its empty check.
             urlInShareCenter = url;
@@ -198,9 +199,10 @@ namespace GalvelioClient.View
                     if (!string.IsNullOrEmpty(urlInShareCenter))
                     {
                         // F5 clears the cache and reloads the stored URL with the extra request
-                        // headers.
-                        WebBrowserZoomInvoker.AddZoomInvoker(myWebBrowser);
-                        myWebBrowser.Navigate(urlInShareCenter, "",null, HttpRequest.GetAdditionalHeaders());
+                        // headers, in the browser the key was pressed in.
+                        WebBrowser browser = (WebBrowser)sender;
+                        WebBrowserZoomInvoker.AddZoomInvoker(browser);
+                        browser.Navigate(urlInShareCenter, "",null, HttpRequest.GetAdditionalHeaders());
                     }
                 }
             }

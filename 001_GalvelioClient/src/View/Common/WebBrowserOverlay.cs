@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Navigation;
 using GalvelioClient.View.Utils;
 using VellaLix.Utils.http;
@@ -18,10 +19,16 @@ namespace GalvelioClient.View.Common
 
         public event Action<NavigatingCancelEventArgs> DelegateNavigating;
 
+        /// <summary>
+        /// The browser's key presses, those it handled itself included; the sender is the browser.
+        /// </summary>
+        public event KeyEventHandler DelegateKeyDown;
+
         public WebBrowserOverlay(FrameworkElement placementTarget, Window owner) : base(placementTarget, owner)
         {
             CameraBorder.Child = browser;
             browser.Navigating += (s, e) => DelegateNavigating?.Invoke(e);
+            browser.AddHandler(KeyDownEvent, new KeyEventHandler((s, e) => DelegateKeyDown?.Invoke(s, e)), true);
         }
 
         public string Url
