@@ -1,9 +1,10 @@
 // Stand-in for the vendor's native video SDK (see README): the engine keeps the state the client
 // asks for (chosen devices, running cameras, preview mirroring, the current call) and raises the
-// call-state and content-state events; it captures and sends no media.
+// device-change, call-state and content-state events; it captures and sends no media.
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.IO;
 using System.Linq;
 using System.Windows;
 
@@ -21,6 +22,8 @@ namespace WinXYSDK
         private readonly HashSet<VideoCaptureOrdinalManaged> runningCameras = new HashSet<VideoCaptureOrdinalManaged>();
         private readonly Dictionary<VideoCaptureOrdinalManaged, bool> previewFlipping = new Dictionary<VideoCaptureOrdinalManaged, bool>();
         private VideoElements videoElements;
+        private FileSystemWatcher configWatcher;
+        private string cameraNames;
 
         public event Action<MediaDevTypeManaged, MediaDevEventManaged> MediaDeviceChanged;
 
@@ -49,10 +52,59 @@ namespace WinXYSDK
 
         public MediaDevInfoManaged[] GetVideoCaptureDevList()
         {
-            string names = ConfigurationManager.AppSettings[CamerasSetting] ?? string.Empty;
-            return names.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+            if (configWatcher == null)
+            {
+                WatchCameras();
+            }
+            return (cameraNames ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
                 .Select(name => new MediaDevInfoManaged { devFriendlyName = name.Trim(), symbolicLink = "camera:" + name.Trim() })
                 .ToArray();
+        }
+
+        /// <summary>
+        /// Reads the cameras setting, and from now on a change of it in the program's config file
+        /// raises MediaDeviceChanged, as plugging a camera in or out does with the real SDK.
+        /// </summary>
+        private void WatchCameras()
+        {
+            string file = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath;
+            cameraNames = ReadCameraNames();
+            configWatcher = new FileSystemWatcher(Path.GetDirectoryName(file), Path.GetFileName(file));
+            configWatcher.Changed += OnConfigChanged;
+            configWatcher.Created += OnConfigChanged;
+            configWatcher.Renamed += OnConfigChanged;
+            configWatcher.EnableRaisingEvents = true;
+        }
+
+        private void OnConfigChanged(object sender, FileSystemEventArgs e)
+        {
+            lock (configWatcher)
+            {
+                try
+                {
+                    string names = ReadCameraNames();
+                    if (names == cameraNames)
+                    {
+                        return;
+                    }
+                    cameraNames = names;
+                }
+                catch (ConfigurationErrorsException)
+                {
+                    // The file is still being written; its last change event reads it whole.
+                    return;
+                }
+            }
+            MediaDeviceChanged?.Invoke(MediaDevTypeManaged.MEDIA_DEV_VIDEO_IN, MediaDevEventManaged.MEDIA_DEV_CHANGED);
+        }
+
+        /// <summary>
+        /// The setting as the file holds it now; ConfigurationManager.AppSettings keeps what it read
+        /// first under Mono.
+        /// </summary>
+        private static string ReadCameraNames()
+        {
+            return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[CamerasSetting]?.Value;
         }
 
         public void ChooseDevice(ChooseDevParamManaged param)
