@@ -28,7 +28,7 @@ namespace UICommons.CustomControl
         public SelectableTextBlock()
         {
             object container = typeof(TextBlock).GetProperty("TextContainer", Internal).GetValue(this, null);
-            object editor = Activator.CreateInstance(EditorType, Internal, null, new[] { this, container, false }, null);
+            object editor = Activator.CreateInstance(EditorType, Internal, null, new[] { container, this, false }, null);
             EditorType.GetProperty("IsReadOnly", Internal).SetValue(editor, true, null);
             EditorType.GetProperty("TextView", Internal).SetValue(editor, ((IServiceProvider)this).GetService(TextViewType), null);
         }
