@@ -51,6 +51,8 @@ namespace GalvelioClient.View.PopupWindows
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
+            // The first code is asked for now; its answer draws it, and the timer renews it.
+            GalvelioServiceFactory.getGalvelioService().restGetShareCodeInfo(DataManager.GetInstance().UserNumber);
             //定时器
             timer = new System.Windows.Threading.DispatcherTimer();
             timer.Interval = TimeSpan.FromMilliseconds(30000);

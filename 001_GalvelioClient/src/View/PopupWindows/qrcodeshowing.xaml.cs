@@ -38,6 +38,8 @@ namespace GalvelioClient.View.PopupWindows
         /// <param name="e"></param>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
+            // The first code is asked for now; its answer draws it, and the timer renews it.
+            VellaLix.Service.GalvelioServiceFactory.getGalvelioService().restGetShareCodeInfo(DataManager.GetInstance().UserNumber);
             timer = new System.Windows.Threading.DispatcherTimer();
             // Every 30 s; the first check runs 30 s after load, not at once.
             timer.Interval = TimeSpan.FromMilliseconds(30000);
