@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Windows;
-using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using GalaSoft.MvvmLight;
 using GalvelioClient.ViewModel.Data;
@@ -28,6 +27,7 @@ namespace GalvelioClient.ViewModel
         private BitmapImage qrDynImage;
         private bool popisOpend;
         private CallHistoryData selectHistory;
+        private string historyFilter;
 
         public static DataManager GetInstance()
         {
@@ -44,6 +44,7 @@ namespace GalvelioClient.ViewModel
                 {
                     CallHistoryInfo.Clear();
                     history.ForEach(CallHistoryInfo.Add);
+                    CheckContains(historyFilter);
                 }
             });
             service.MeetingSchedulerResult += result => onUiThread(() =>
@@ -131,18 +132,16 @@ namespace GalvelioClient.ViewModel
         }
 
         /// <summary>
-        /// Shows only the history entries whose number or display name contains the text; an
-        /// empty text shows them all.
+        /// Marks as matching only the history entries whose number or display name contains the
+        /// text, and keeps the text for the entries a reload brings; an empty text matches them all.
         /// </summary>
         public void CheckContains(string text)
         {
-            CollectionViewSource.GetDefaultView(CallHistoryInfo).Filter = string.IsNullOrEmpty(text)
-                ? (Predicate<object>)null
-                : item =>
-                {
-                    var history = (CallHistoryData)item;
-                    return (history.number?.Contains(text) ?? false) || (history.displayName?.Contains(text) ?? false);
-                };
+            historyFilter = text;
+            foreach (var history in CallHistoryInfo)
+            {
+                history.IsMatch = string.IsNullOrEmpty(text) || (history.number?.Contains(text) ?? false) || (history.displayName?.Contains(text) ?? false);
+            }
         }
 
         /// <summary>

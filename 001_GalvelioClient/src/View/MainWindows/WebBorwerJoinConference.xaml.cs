@@ -277,7 +277,7 @@ namespace GalvelioClient.View.MainWindows {
         CheckEmptyString(InputText);
 
         DataManager.GetInstance().CheckContains(InputText);
-        // The new filter drops the list's item containers; laying it out makes the ones shown.
+        // Laying the list out makes the item containers of the rows the filter shows again.
         ListBoxHistory.UpdateLayout();
         //定义匹配历史记录数组
         List<TextBlock> tempListBlock = new List<TextBlock>();
