@@ -83,9 +83,9 @@ namespace UICommons.CustomControl
 
         public static readonly DependencyProperty PressedTbColor_CommonButton_Property = DependencyProperty.Register("PressedTbColor_CommonButton_Property", typeof(Brush), typeof(CommonButton), new FrameworkPropertyMetadata(null));
         public static readonly DependencyProperty HoverTbColor_CommonButton_Property = DependencyProperty.Register("HoverTbColor_CommonButton_Property", typeof(Brush), typeof(CommonButton), new FrameworkPropertyMetadata(null));
-        public static readonly DependencyProperty HoverHand_CommonButton_Property = DependencyProperty.Register("HoverHand_CommonButton_Property", typeof(bool), typeof(CommonButton), new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty HoverHand_CommonButton_Property = DependencyProperty.Register("HoverHand_CommonButton_Property", typeof(bool), typeof(CommonButton), new FrameworkPropertyMetadata(false));
 
-        public static readonly DependencyProperty FontOpacity_CommonButton_Property = DependencyProperty.Register("FontOpacity_CommonButton_Property", typeof(double), typeof(CommonButton), new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty FontOpacity_CommonButton_Property = DependencyProperty.Register("FontOpacity_CommonButton_Property", typeof(double), typeof(CommonButton), new FrameworkPropertyMetadata(1.0));
 
         /// <summary>
         /// This one RectangleGeometry instance is the default for every CommonButton. Assign a new

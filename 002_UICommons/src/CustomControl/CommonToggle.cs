@@ -56,12 +56,12 @@ namespace UICommons.CustomControl
         /// Style setters and triggers must use these registered string names, which differ from the
         /// CLR wrapper names.
         /// </summary>
-        public static readonly DependencyProperty Normal_CommonToggle_Property = DependencyProperty.Register("Normal_CommonToggle_Property", typeof(ImageSource), typeof(CommonButton), new FrameworkPropertyMetadata(null));
-        public static readonly DependencyProperty Hover_CommonToggle_Property = DependencyProperty.Register("Hover_CommonToggle_Property", typeof(ImageSource), typeof(CommonButton), new FrameworkPropertyMetadata(null));
-        public static readonly DependencyProperty Pressed_CommonToggle_Property = DependencyProperty.Register("Pressed_CommonToggle_Property", typeof(ImageSource), typeof(CommonButton), new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty Normal_CommonToggle_Property = DependencyProperty.Register("Normal_CommonToggle_Property", typeof(ImageSource), typeof(CommonToggle), new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty Hover_CommonToggle_Property = DependencyProperty.Register("Hover_CommonToggle_Property", typeof(ImageSource), typeof(CommonToggle), new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty Pressed_CommonToggle_Property = DependencyProperty.Register("Pressed_CommonToggle_Property", typeof(ImageSource), typeof(CommonToggle), new FrameworkPropertyMetadata(null));
 
-        public static readonly DependencyProperty PressedTbColor_CommonToggle_Property = DependencyProperty.Register("PressedTbColor_CommonToggle_Property", typeof(Brush), typeof(CommonButton), new FrameworkPropertyMetadata(null));
-        public static readonly DependencyProperty HoverTbColor_CommonToggle_Property = DependencyProperty.Register("HoverTbColor_CommonToggle_Property", typeof(Brush), typeof(CommonButton), new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty PressedTbColor_CommonToggle_Property = DependencyProperty.Register("PressedTbColor_CommonToggle_Property", typeof(Brush), typeof(CommonToggle), new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty HoverTbColor_CommonToggle_Property = DependencyProperty.Register("HoverTbColor_CommonToggle_Property", typeof(Brush), typeof(CommonToggle), new FrameworkPropertyMetadata(null));
         /// <summary>
         /// Text defaults to an empty string rather than null, so a template can bind to it without
         /// a null fallback.
