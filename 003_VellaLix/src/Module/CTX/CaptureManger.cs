@@ -146,6 +146,9 @@ namespace VellaLix.Module.CTX
             catch (ScreenCaptureException ex)
             {
                 CaptureManger.log.Warn("fail to merge slice", ex);
+                // The cache already holds this frame's changed tiles, which were never sent, so it
+                // is reset and the next frame is sent in full.
+                reset();
                 foreach (KeyValuePair<int, System.IO.MemoryStream> item in this.mJpgStreams)
                 {
                     item.Value.Close();
@@ -208,7 +211,7 @@ namespace VellaLix.Module.CTX
                         if (ms == null)
                         {
                             // A failed encode aborts the whole frame; CaptureScreen closes the
-                            // streams built so far and returns null.
+                            // streams built so far, resets the cache and returns null.
                             throw new ScreenCaptureException();
                         }
                         else

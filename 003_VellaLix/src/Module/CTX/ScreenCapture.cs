@@ -75,21 +75,20 @@ namespace VellaLix.Module.CTX
                     //绘制鼠标
                     User32.CURSORINFO pci;
                     pci.cbSize = Marshal.SizeOf(typeof(User32.CURSORINFO));
-                    // The cursor is drawn at its screen position without offsetting by the
-                    // rectangle origin.
+                    // The cursor's screen position is offset by the rectangle origin, since the
+                    // bitmap starts there.
                     if (User32.GetCursorInfo(out pci))
                     {
                         if (pci.flags == User32.CURSOR_SHOWING)
                         {
-                            User32.DrawIcon(graphics.GetHdc(), pci.ptScreenPos.x, pci.ptScreenPos.y, pci.hCursor);
+                            User32.DrawIcon(graphics.GetHdc(), pci.ptScreenPos.x - rect.Left, pci.ptScreenPos.y - rect.Top, pci.hCursor);
                             // The HDC must be released before the Graphics object is used again.
                             graphics.ReleaseHdc();
                         }
                     }
 
-                    // The downscale target is worked out from the full primary screen size, not
-                    // from the captured rectangle.
-                    BitmapResolution reso = determinateResoltion();
+                    // The downscale target is worked out from the captured size.
+                    BitmapResolution reso = determinateResoltion((int)x, (int)y);
 
                     Bitmap b2 = b;
                     bool bNeedDispose = false;
@@ -151,13 +150,10 @@ namespace VellaLix.Module.CTX
             }
         };
 
-        //屏幕分辨率超过1080p的时候缩小成1080p，否则保持不变
-        private static BitmapResolution determinateResoltion()
+        // A capture larger than 1080p is scaled down to 1080p; a smaller one keeps its size.
+        private static BitmapResolution determinateResoltion(int sys_width, int sys_height)
         {
             BitmapResolution resolution = new BitmapResolution();
-
-            int sys_width = (int)(thisDpiWidthFactor * SystemParameters.PrimaryScreenWidth);
-            int sys_height = (int)(thisDpiHeightFactor * SystemParameters.PrimaryScreenHeight);
 
             if (sys_width * sys_height <= 1920 * 1080
                 && sys_width <= 2880 && sys_height <= 1620)
