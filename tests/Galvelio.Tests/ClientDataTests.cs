@@ -28,6 +28,10 @@ namespace Galvelio.Tests
             Assert.Equal(device.GetHashCode(), device.Clone().GetHashCode());
             Assert.NotEqual(device, new DeviceInfo("1", "Room", "9001", "", EDeviceType.EDTAPP, "PW", true));
             Assert.NotEqual(device, new DeviceInfo("1", "Room", "9001", "", EDeviceType.EDTAPP, "pw", false));
+
+            var unnamed = new DeviceInfo(null, null, null, null, EDeviceType.EDTAPP, null);
+            Assert.Equal(unnamed, unnamed.Clone());
+            Assert.Equal(unnamed.GetHashCode(), unnamed.Clone().GetHashCode());
         }
 
         [Fact]

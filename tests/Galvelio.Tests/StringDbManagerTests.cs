@@ -62,6 +62,19 @@ namespace Galvelio.Tests
         }
 
         [Fact]
+        public void AResetSettingReadsAsTheDefaultAgain()
+        {
+            string id = "reset-" + Guid.NewGuid();
+            var setting = manager.GetLocalSetting(id);
+            setting.isCallDisableCamera = true;
+            manager.UpdateLocalSetting(id, setting);
+
+            manager.ResetLocalSetting(id);
+
+            Assert.False(manager.GetLocalSetting(id).isCallDisableCamera);
+        }
+
+        [Fact]
         public void AnEmptyIdentityIsNeverSaved()
         {
             var setting = manager.GetLocalAppSetting(string.Empty);

@@ -62,24 +62,24 @@ namespace GalvelioClient.Common
         }
 
         /// <summary>
-        /// File.Copy throws if any source file is missing or any target already exists; a failure
-        /// partway leaves earlier files copied, and the next run then skips because desk.mdb exists
-        /// in the new folder.
+        /// desk.mdb is copied last, since its presence in the new folder marks the copy as done: a
+        /// failure partway leaves it out, and the next run copies what is still missing. A file
+        /// the old folder lacks, or the new one already has, is passed over.
         /// </summary>
         private void CopyData2NewPath()
         {
-            var sourceFileName = Path.Combine(oldDataPath, DeskDbFileName);
-            var destFileName = Path.Combine(newDataPath, DeskDbFileName);
             Log.Info($"create new dir:{newDataPath}");
             Directory.CreateDirectory(newDataPath);
+            var sourceFileName = Path.Combine(oldDataPath, DeskDbBackFileName);
+            var destFileName = Path.Combine(newDataPath, DeskDbBackFileName);
             Log.Info($"copy {sourceFileName} to {destFileName}");
-            File.Copy(sourceFileName, destFileName);
-            sourceFileName = Path.Combine(oldDataPath, DeskDbBackFileName);
-            destFileName = Path.Combine(newDataPath, DeskDbBackFileName);
-            Log.Info($"copy {sourceFileName} to {destFileName}");
-            File.Copy(sourceFileName, destFileName);
+            if (File.Exists(sourceFileName) && !File.Exists(destFileName)) File.Copy(sourceFileName, destFileName);
             sourceFileName = Path.Combine(oldDataPath, DbFileName);
             destFileName = Path.Combine(newDataPath, DbFileName);
+            Log.Info($"copy {sourceFileName} to {destFileName}");
+            if (File.Exists(sourceFileName) && !File.Exists(destFileName)) File.Copy(sourceFileName, destFileName);
+            sourceFileName = Path.Combine(oldDataPath, DeskDbFileName);
+            destFileName = Path.Combine(newDataPath, DeskDbFileName);
             Log.Info($"copy {sourceFileName} to {destFileName}");
             File.Copy(sourceFileName, destFileName);
         }

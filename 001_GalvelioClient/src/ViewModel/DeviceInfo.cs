@@ -16,16 +16,15 @@ namespace GalvelioClient.ViewModel
         public EDeviceType Type { get; set; }
       
         /// <summary>
-        /// Unlike the other constructors, this one keeps null id, displayName, number and url as
-        /// null. Equals and GetHashCode call methods on those fields, so they throw for such an
-        /// instance.
+        /// Like the other constructors, this one stores null strings as empty ones, since Equals
+        /// and GetHashCode call methods on those fields.
         /// </summary>
         public DeviceInfo(String id, String displayName, String number, String url, EDeviceType type, String password)
         {
-            Id = id;
-            DisplayName = displayName;
-            Number = number;
-            AvatarUrl = url;
+            Id = id == null ? String.Empty : id;
+            DisplayName = displayName == null ? String.Empty : displayName;
+            Number = number == null ? String.Empty : number;
+            AvatarUrl = url == null ? String.Empty : url;
             Type = type;
             Password = password == null ? String.Empty : password;
             NeedPassword = false;

@@ -111,7 +111,7 @@ namespace GalvelioClient.ViewModel
                 this.mCellPhoneNumber = userProfile.cellPhone;
                 // Only the part after the first dash is shown, so "86-13800000000" displays as
                 // "13800000000" while the full value is kept in mCellPhoneNumber.
-                if (phoneNum.IndexOf('-') != -1)
+                if (phoneNum != null && phoneNum.IndexOf('-') != -1)
                 { 
                     phoneNum = phoneNum.Substring(phoneNum.IndexOf('-') + 1);
                 }

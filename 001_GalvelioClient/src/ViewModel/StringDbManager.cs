@@ -93,8 +93,9 @@ namespace GalvelioClient.ViewModel
             }
 
             // A reset writes an empty value rather than removing the key, and the readers treat
-            // empty as not saved.
+            // empty as not saved; the cache is dropped so the next read sees the reset.
             this.ResetStringValue("LocalSetting_" + identity);
+            this.localSetting = null;
         }
 
         public bool IsSavedLocalSetting(string identity)
