@@ -63,6 +63,7 @@ namespace GalvelioClient.Common
         private ResourceDictionary commonStrDict;
         private ResourceDictionary countryCodeDict;
         private ResourceDictionary appBasicDict;
+        private string languageRegistryPath = "SOFTWARE\\Classes\\torrera";
 
         public static LanguageService GetService()
         {
@@ -105,27 +106,31 @@ namespace GalvelioClient.Common
             commonStrDict = new ResourceDictionary();
             countryCodeDict = new ResourceDictionary();
             appBasicDict = new ResourceDictionary();
-            var code = Utils.ReadRegedit(Registry.CurrentUser, "SOFTWARE\\Classes\\torrera", "LanguageViewModel");
-            // Customized builds read the language from their own registry key instead;
-            // SwitchLanguage always writes under "torrera".
-            if (VersionUtil.CustomerizedKey.Equals("renledex"))
+            var code = Utils.ReadRegedit(Registry.CurrentUser, languageRegistryPath, "LanguageViewModel");
+            // Customized builds read the language from their own registry key instead, and
+            // SwitchLanguage writes it there.
+            if ("renledex".Equals(VersionUtil.CustomerizedKey))
             {
-                code = Utils.ReadRegedit(Registry.CurrentUser, "SOFTWARE\\Classes\\BeldaNia",
+                languageRegistryPath = "SOFTWARE\\Classes\\BeldaNia";
+                code = Utils.ReadRegedit(Registry.CurrentUser, languageRegistryPath,
                         "LanguageViewModel");
             }
-            else if (VersionUtil.CustomerizedKey.Equals("Welratix"))
+            else if ("Welratix".Equals(VersionUtil.CustomerizedKey))
             {
-                code = Utils.ReadRegedit(Registry.CurrentUser, "SOFTWARE\\Classes\\WelraTixClient",
+                languageRegistryPath = "SOFTWARE\\Classes\\WelraTixClient";
+                code = Utils.ReadRegedit(Registry.CurrentUser, languageRegistryPath,
                     "LanguageViewModel");
             }
-            else if (VersionUtil.CustomerizedKey.Equals("melmerix"))
+            else if ("melmerix".Equals(VersionUtil.CustomerizedKey))
             {
-                code = Utils.ReadRegedit(Registry.CurrentUser, "SOFTWARE\\Classes\\melmerix",
+                languageRegistryPath = "SOFTWARE\\Classes\\melmerix";
+                code = Utils.ReadRegedit(Registry.CurrentUser, languageRegistryPath,
                     "LanguageViewModel");
             }
-            else if (VersionUtil.CustomerizedKey.Equals("ouc"))
+            else if ("ouc".Equals(VersionUtil.CustomerizedKey))
             {
-                code = Utils.ReadRegedit(Registry.CurrentUser, "SOFTWARE\\Classes\\ouc",
+                languageRegistryPath = "SOFTWARE\\Classes\\ouc";
+                code = Utils.ReadRegedit(Registry.CurrentUser, languageRegistryPath,
                     "LanguageViewModel");
             }
 
@@ -247,8 +252,8 @@ namespace GalvelioClient.Common
         }
 
         /// <summary>
-        /// A negative index is ignored; an index past the list end throws. The country-code
-        /// dictionary is not reloaded here, unlike at startup.
+        /// A negative index is ignored; an index past the list end throws. All three dictionaries
+        /// are reloaded, as at startup.
         /// </summary>
         public void SwitchLanguage(int index)
         {
@@ -267,14 +272,20 @@ namespace GalvelioClient.Common
             {
                 Application.Current.Resources.MergedDictionaries.Remove(commonStrDict);
             }
+            if (Application.Current.Resources.MergedDictionaries.Contains(countryCodeDict))
+            {
+                Application.Current.Resources.MergedDictionaries.Remove(countryCodeDict);
+            }
             if (Application.Current.Resources.MergedDictionaries.Contains(appBasicDict))
             {
                 Application.Current.Resources.MergedDictionaries.Remove(appBasicDict);
             }
 
             commonStrDict.Source = GetDefaultStringUri(CurrentLanguageInfo.Code);
+            countryCodeDict.Source = GetCountryCodeUri(CurrentLanguageInfo.Code);
             appBasicDict.Source = GetAppBasicUri(CurrentLanguageInfo.Code);
             Application.Current.Resources.MergedDictionaries.Add(commonStrDict);
+            Application.Current.Resources.MergedDictionaries.Add(countryCodeDict);
             Application.Current.Resources.MergedDictionaries.Add(appBasicDict);
             CurrentLanguageCode = CurrentLanguageInfo.Code;
             currentErrorLanguage = CurrentLanguageInfo.Code;
@@ -282,7 +293,7 @@ namespace GalvelioClient.Common
             AppUtils.sH5Locale = currentH5Language;
             // Persists the choice, so InitLanguageConfig takes the non-legacy branch on the next
             // start.
-            Utils.WriteRegedit(Registry.CurrentUser, "SOFTWARE\\Classes\\torrera",
+            Utils.WriteRegedit(Registry.CurrentUser, languageRegistryPath,
                 "LanguageViewModel", CurrentLanguageInfo.Code, RegistryValueKind.String);
 
             AppUIState.getIntance().UpdataViewModelData(currentErrorLanguage);

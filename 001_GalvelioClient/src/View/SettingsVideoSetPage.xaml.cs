@@ -75,7 +75,7 @@ namespace GalvelioClient.View
                 // The video element may still be attached to another Border; WPF allows only one
                 // logical parent, so it is detached here before Page_Loaded places it in the
                 // overlay.
-                if (elemt.Parent != null)
+                if (elemt?.Parent != null)
                 {
                     ((Border)elemt.Parent).Child = null;
                 }

@@ -39,7 +39,9 @@ namespace GalvelioClient.View
             myPopup = AppUtils.FindChild<Popup>(this, "PopupCom").FirstOrDefault();
             myPopup.CustomPopupPlacementCallback = placePopup;
 
+            // Loaded runs on every show of the page, so the handler is attached once per window.
             var wd = Window.GetWindow(this);
+            wd.KeyDown -= Wd_KeyDown;
             wd.KeyDown += Wd_KeyDown;
         }
 

@@ -40,6 +40,10 @@ namespace GalvelioClient.View.Common
         private void OnClosed(object sender, EventArgs e)
         {
             mIsClosed = true;
+            // A closed label no longer follows the parent, which would otherwise keep it alive.
+            mParent.Closed -= OnParentWinClose;
+            mParent.LocationChanged -= ParentWindow_LocationChanged;
+            mParent.SizeChanged -= ParentWindow_SizeChanged;
         }
 
         public void AddChild(UIElement child)
@@ -107,6 +111,9 @@ namespace GalvelioClient.View.Common
                 {
                     rect = screen.Bounds;
                 }
+                // The screen gives physical pixels; Left and Top are device-independent units.
+                double scale = Utils.AppUtils.GetSystemScale();
+                rect = new System.Drawing.Rectangle((int)(rect.Left / scale), (int)(rect.Top / scale), (int)(rect.Width / scale), (int)(rect.Height / scale));
             }
 
             double fLeft = rect.Left;

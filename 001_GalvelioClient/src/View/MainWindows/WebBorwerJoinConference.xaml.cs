@@ -297,7 +297,10 @@ namespace GalvelioClient.View.MainWindows {
     }
 
     private void ScheduleBtn_Click(object sender, RoutedEventArgs e) {
-      joinMeetingStart(DataManager.GetInstance().ScheduledData?.conferenceNumber);
+      // With no scheduled meeting there is no number to join.
+      string scheduledNumber = DataManager.GetInstance().ScheduledData?.conferenceNumber;
+      if (!string.IsNullOrEmpty(scheduledNumber))
+        joinMeetingStart(scheduledNumber);
     }
   }
 }

@@ -32,7 +32,7 @@ namespace GalvelioClient.View.PopupWindows
             InitializeComponent();
             // The image and text follow DataManager by property name. Renaming QRDynImage or
             // QRString silently stops these updates.
-            DataManager.GetInstance().PropertyChanged += (s, e) =>
+            PropertyChangedEventHandler onDataChanged = (s, e) =>
             {
                 if(e.PropertyName=="QRDynImage")
                     qrcodeImage.Source = DataManager.GetInstance().QRDynImage;
@@ -41,6 +41,10 @@ namespace GalvelioClient.View.PopupWindows
                     this.QRText.Text = DataManager.GetInstance().QRString;
                 } 
             };                   
+            DataManager.GetInstance().PropertyChanged += onDataChanged;
+            // The handler goes when the window closes, so a closed overlay is neither kept nor
+            // updated.
+            Closed += (a, b) => DataManager.GetInstance().PropertyChanged -= onDataChanged;
 
             this._placementTarget = placementTarget;
             

@@ -23,10 +23,9 @@ namespace GalvelioClient.View.PopupWindows
         private SolidColorBrush mainWindowBG= null;
         private SolidColorBrush TwoLevelMenuBG= null;
         /// <summary>
-        /// The timer is static and shared by every instance. Window_Closed stops whichever timer
-        /// was created last.
+        /// Each window has its own timer, which its Window_Closed stops.
         /// </summary>
-        private static DispatcherTimer timer;
+        private DispatcherTimer timer;
 
         public QRCodeWindow(Point p)
         {

@@ -9,10 +9,9 @@ namespace GalvelioClient.View.PopupWindows
     public partial class QRcodeShowing : Window
     {
         /// <summary>
-        /// Static, so one field serves every instance; Window_Closed stops whichever timer was
-        /// stored here last.
+        /// Each window has its own timer, which its Window_Closed stops.
         /// </summary>
-        private static System.Windows.Threading.DispatcherTimer timer = null;
+        private System.Windows.Threading.DispatcherTimer timer = null;
 
         public QRcodeShowing(Point p)
         {

@@ -342,7 +342,7 @@ namespace GalvelioClient.View.Utils
         {
             // Only "lorlelia" gets its own agreement page; every other edition uses the default
             // agreement URL.
-            return VersionUtil.CustomerizedKey.Equals("lorlelia") ? ServiceProtocolLorlelia : ServiceProtocolUrlTorrera;
+            return "lorlelia".Equals(VersionUtil.CustomerizedKey) ? ServiceProtocolLorlelia : ServiceProtocolUrlTorrera;
         }
 
         private static string GetPrivacyPolicyUrl()
@@ -352,9 +352,9 @@ namespace GalvelioClient.View.Utils
 
         private static bool IsLiveShow()
         {
-            if (VersionUtil.CustomerizedKey.Equals("synoto")
-                || VersionUtil.CustomerizedKey.Equals("renledex")
-                || VersionUtil.CustomerizedKey.Equals("melmerix"))
+            if ("synoto".Equals(VersionUtil.CustomerizedKey)
+                || "renledex".Equals(VersionUtil.CustomerizedKey)
+                || "melmerix".Equals(VersionUtil.CustomerizedKey))
                 return false;
 
             return true;
@@ -362,8 +362,8 @@ namespace GalvelioClient.View.Utils
         
         private static bool IsScheduleMeetingShow()
         {
-            if (VersionUtil.CustomerizedKey.Equals("renledex")
-                || VersionUtil.CustomerizedKey.Equals("melmerix"))
+            if ("renledex".Equals(VersionUtil.CustomerizedKey)
+                || "melmerix".Equals(VersionUtil.CustomerizedKey))
                 return false;
 
             return true;
@@ -454,7 +454,7 @@ namespace GalvelioClient.View.Utils
             // The hotline needs all three: the user did not assign a domain, this is the stock
             // build, and the server address is exactly the public cloud host. A null AddressInfo
             // counts as no assigned domain.
-            bool isShowTorreraCloud = !(add?.isUserAssignDomain ?? false) && !IsCustomApp() && DatabaseService.GetService().AddressInfo.mServerAddress == "cloud.videocloud.example";
+            bool isShowTorreraCloud = !(add?.isUserAssignDomain ?? false) && !IsCustomApp() && add?.mServerAddress == "cloud.videocloud.example";
 
             // The server switch is read only for the public cloud; elsewhere the hotline stays
             // hidden whatever the config says.
@@ -487,9 +487,9 @@ namespace GalvelioClient.View.Utils
         {
             // These editions hide invite sharing before the server switch is read, so the config
             // cannot turn it on for them.
-            if (VersionUtil.CustomerizedKey.Equals("renledex")
-                || VersionUtil.CustomerizedKey.Equals("Welratix")
-                || VersionUtil.CustomerizedKey.Equals("melmerix"))
+            if ("renledex".Equals(VersionUtil.CustomerizedKey)
+                || "Welratix".Equals(VersionUtil.CustomerizedKey)
+                || "melmerix".Equals(VersionUtil.CustomerizedKey))
             {
                 return Visibility.Collapsed;
             }
