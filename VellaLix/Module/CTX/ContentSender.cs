@@ -23,7 +23,7 @@ namespace VellaLix.Module.CTX
         private const long WARNNING_DELAY = 10000;
 
         private Thread workerThread;
-        private CaptureManger captureMgr;
+        private CaptureManager captureMgr;
         private volatile bool running;
         private IContentSenderCabllbacks mCallbacks;
 
@@ -31,7 +31,7 @@ namespace VellaLix.Module.CTX
 
         public ContentSender(IContentSenderCabllbacks callbacks)
         {
-            captureMgr = new CaptureManger();
+            captureMgr = new CaptureManager();
             running = false;
             mCallbacks = callbacks;
         }

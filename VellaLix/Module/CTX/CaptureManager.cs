@@ -17,20 +17,20 @@ namespace VellaLix.Module.CTX
     /// Cuts each captured frame into a fixed 4x4 grid and returns only the tiles whose pixels
     /// differ from the previous frame, encoded as JPEG, plus a metadata file describing them.
     /// </summary>
-    class CaptureManger
+    class CaptureManager
     {
-        private static readonly ILog log = LogManager.GetLogger(typeof(CaptureManger).Name);
+        private static readonly ILog log = LogManager.GetLogger(typeof(CaptureManager).Name);
         
-        private static CaptureManger gCaptureManager = null;
+        private static CaptureManager gCaptureManager = null;
 
         private const int DEFAULT_ROW = 4;
-        private const int DEFAULT_COLLUM = 4;
+        private const int DEFAULT_COLUMN = 4;
 
         private const int DEFAULT_JPEG_QUALITY = 50;
 
         private const string CONTENT_TYPE = "frames";
 
-        private const string DEFALT_METADATA_FILENAME = "metadata.txt";
+        private const string DEFAULT_METADATA_FILENAME = "metadata.txt";
 
         /// <summary>存储上一帧分割的图片</summary>
         private List<byte[]> lastSliceData = new List<byte[]>();
@@ -50,17 +50,17 @@ namespace VellaLix.Module.CTX
         /// <summary>竖直方向分割图片的数量</summary>
         private int row;
         /// <summary>水平方向分割图片的数量</summary>
-        private int collum;
+        private int column;
 
         private long gSeqNumber = 0;
 
         private Metadata metadata;
         private Dictionary<int, MemoryStream> mJpgStreams;
 
-        public CaptureManger()
+        public CaptureManager()
         {
             metadata = new Metadata();
-            metadata.type = CaptureManger.CONTENT_TYPE;
+            metadata.type = CaptureManager.CONTENT_TYPE;
 
             this.mJpgStreams = new Dictionary<int, MemoryStream>();
 
@@ -71,7 +71,7 @@ namespace VellaLix.Module.CTX
 
         public void reset()
         {
-            CaptureManger.log.Info("reset");
+            CaptureManager.log.Info("reset");
             // Width and height of -1 never match a real capture, so the next CaptureScreen always
             // re-runs init.
             lastWidth = -1; lastHeight = -1;
@@ -82,21 +82,21 @@ namespace VellaLix.Module.CTX
 
         private void init(int width, int height)
         {
-            CaptureManger.log.Info("init [" + width + "x" + height + "]");
+            CaptureManager.log.Info("init [" + width + "x" + height + "]");
             lastWidth = width; lastHeight = height;
             // Tile size rounds up so the grid covers the whole frame; for example a width of 1919
             // gives tiles 480 wide, and the last column is then 1919 - 3*480 = 479.
-            sliceWidth = (lastWidth + DEFAULT_COLLUM - 1) / DEFAULT_COLLUM;
+            sliceWidth = (lastWidth + DEFAULT_COLUMN - 1) / DEFAULT_COLUMN;
             sliceHeight = (lastHeight + DEFAULT_ROW - 1) / DEFAULT_ROW;
 
             row = DEFAULT_ROW;
-            collum = DEFAULT_COLLUM;
+            column = DEFAULT_COLUMN;
 
             // Both lists need one slot per tile because tiles are addressed by index; a null slot
             // in lastSliceData forces that tile to be sent.
             for (int i = 0; i < row; i++)
             {
-                for (int j = 0; j < collum; j++)
+                for (int j = 0; j < column; j++)
                 {
                     lastSliceData.Add(null);
                     currentSliceData.Add(null);
@@ -108,11 +108,11 @@ namespace VellaLix.Module.CTX
         /// Lazily creates a shared instance without any locking, so it is only safe when first
         /// reached from a single thread.
         /// </summary>
-        public static CaptureManger GetInstance()
+        public static CaptureManager GetInstance()
         {
             if (gCaptureManager == null)
             {
-                gCaptureManager = new CaptureManger();
+                gCaptureManager = new CaptureManager();
             }
             return gCaptureManager;
         }
@@ -126,7 +126,7 @@ namespace VellaLix.Module.CTX
             BitmapSource bs = ScreenCapture.CopyScreen(rect);
             if (bs == null)
             {
-                CaptureManger.log.Warn("fail to capture screen");
+                CaptureManager.log.Warn("fail to capture screen");
                 return null;
             }
             // A size change invalidates every cached tile, so the grid is rebuilt and every tile
@@ -145,7 +145,7 @@ namespace VellaLix.Module.CTX
             }
             catch (ScreenCaptureException ex)
             {
-                CaptureManger.log.Warn("fail to merge slice", ex);
+                CaptureManager.log.Warn("fail to merge slice", ex);
                 // The cache already holds this frame's changed tiles, which were never sent, so it
                 // is reset and the next frame is sent in full.
                 reset();
@@ -174,15 +174,15 @@ namespace VellaLix.Module.CTX
         {
             for (int i = 0; i < row; i++)
             {
-                for (int j = 0; j < collum; j++)
+                for (int j = 0; j < column; j++)
                 {
                     //计算分片的坐标和大小
-                    int index = i * DEFAULT_COLLUM + j;
+                    int index = i * DEFAULT_COLUMN + j;
                     int x = j * sliceWidth;
                     int y = i * sliceHeight;
                     // The last column and the last row take whatever remains after rounding, so
                     // they can be narrower or shorter than the other tiles.
-                    int w = sliceWidth; if (j == collum - 1) w = lastWidth - sliceWidth * j;
+                    int w = sliceWidth; if (j == column - 1) w = lastWidth - sliceWidth * j;
                     int h = sliceHeight; if (i == row - 1) h = lastHeight - sliceHeight * i;
 
                     // Assumes the bit count times the width divides evenly into bytes; the 32-bit
@@ -207,7 +207,7 @@ namespace VellaLix.Module.CTX
                         lastSliceData[index] = currentSliceData[index];//当前的碎片存到缓存中
                         currentSliceData[index] = tmp;
 
-                        MemoryStream ms = WriteJpeg(lastSliceData[index], w, h, stride, CaptureManger.DEFAULT_JPEG_QUALITY);
+                        MemoryStream ms = WriteJpeg(lastSliceData[index], w, h, stride, CaptureManager.DEFAULT_JPEG_QUALITY);
                         if (ms == null)
                         {
                             // A failed encode aborts the whole frame; CaptureScreen closes the
@@ -260,7 +260,7 @@ namespace VellaLix.Module.CTX
 
             string metadataStr = JsonUtil.toJson(this.metadata);
             MemoryStream msMetadata = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(metadataStr));
-            files.Add(CaptureManger.DEFALT_METADATA_FILENAME, msMetadata);
+            files.Add(CaptureManager.DEFAULT_METADATA_FILENAME, msMetadata);
 
             foreach (KeyValuePair<int, MemoryStream> item in this.mJpgStreams)
             {
@@ -294,7 +294,7 @@ namespace VellaLix.Module.CTX
             }
             catch (Exception ex)
             {
-                CaptureManger.log.Info("fail to save jpg ", ex);
+                CaptureManager.log.Info("fail to save jpg ", ex);
                 return null;
             }
         }
@@ -321,13 +321,13 @@ namespace VellaLix.Module.CTX
         {
             // This decrement is paired with the increment in constructMetadata.
             gSeqNumber--;
-            CaptureManger.log.Info("recover seq " + gSeqNumber);
+            CaptureManager.log.Info("recover seq " + gSeqNumber);
         
             for (int i = 0; i < row; i++)
             {
-                for (int j = 0; j < collum; j++)
+                for (int j = 0; j < column; j++)
                 {
-                    int index = i * DEFAULT_COLLUM + j;
+                    int index = i * DEFAULT_COLUMN + j;
                     byte[] tmp = lastSliceData[index];
                     lastSliceData[index] = currentSliceData[index];//当前的碎片存到缓存中
                     currentSliceData[index] = tmp;
