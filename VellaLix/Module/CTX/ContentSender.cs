@@ -13,23 +13,23 @@ namespace VellaLix.Module.CTX
     public class ContentSender
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(ContentSender).Name);
-        private const long DUARTION = 1000L; //1000
+        private const long DURATION = 1000L; //1000
 
         private const long MAX_BITRATE = 262144;
 
         private const string URL_FORMAT = "{0}/content_server/v1/putcontent?res_id={1}&platform=win";
         private const string PATH_QUERY_FORMAT = "/content_server/v1/putcontent?res_id={0}&platform=win";
 
-        private const long WARNNING_DELAY = 10000;
+        private const long WARNING_DELAY = 10000;
 
         private Thread workerThread;
         private CaptureManager captureMgr;
         private volatile bool running;
-        private IContentSenderCabllbacks mCallbacks;
+        private IContentSenderCallbacks mCallbacks;
 
         private System.Drawing.Rectangle mSelScreenRect = new System.Drawing.Rectangle(0, 0, 0, 0);
 
-        public ContentSender(IContentSenderCabllbacks callbacks)
+        public ContentSender(IContentSenderCallbacks callbacks)
         {
             captureMgr = new CaptureManager();
             running = false;
@@ -75,7 +75,7 @@ namespace VellaLix.Module.CTX
             }
         }
 
-        public void setSeleteScreenRect(System.Drawing.Rectangle rect)
+        public void setSelectScreenRect(System.Drawing.Rectangle rect)
         {
             this.mSelScreenRect = rect;
         }
@@ -111,7 +111,7 @@ namespace VellaLix.Module.CTX
                             totalSize += kv.Value.Length;
                         }
                     
-                        long lick = sw.ElapsedMilliseconds;
+                        long postStart = sw.ElapsedMilliseconds;
                         bool ret = HttpConnector.HttpPostData(url, pathAndQuery, 10000, content, key);
 
                         long last = sw.ElapsedMilliseconds;
@@ -129,15 +129,15 @@ namespace VellaLix.Module.CTX
                             counter++;
                             sendSize += totalSize;
                             // Bandwidth is measured only over the time spent posting successfully.
-                            realBandWidth = calBitrate(realBandWidth, totalSize, last, lick);
+                            realBandWidth = calBitrate(realBandWidth, totalSize, last, postStart);
                         }
 
                         // The large delay callback fires on slow posts whether they succeed or
                         // fail.
-                        if (last - lick > WARNNING_DELAY)
+                        if (last - postStart > WARNING_DELAY)
                         {
-                            log.Warn("content send large delay " + (last - lick));
-                            mCallbacks.onContentSendLargeDelayDetected(last - lick);
+                            log.Warn("content send large delay " + (last - postStart));
+                            mCallbacks.onContentSendLargeDelayDetected(last - postStart);
                         }
 
                         foreach (KeyValuePair<string, MemoryStream> kv in content)
@@ -212,7 +212,7 @@ namespace VellaLix.Module.CTX
             long delay = now - lastSentTime;
             if (delay > 0)
             {
-                long bitrate = size * DUARTION / delay;
+                long bitrate = size * DURATION / delay;
                 return (preBitrate * 9 + bitrate) / 10;
             }
             else
@@ -229,7 +229,7 @@ namespace VellaLix.Module.CTX
         /// </summary>
         private int nextDuration(long before, long after, long bitrate, long realBandWidth)
         {
-            long duration = DUARTION;
+            long duration = DURATION;
             if (bitrate > 0 && bitrate < MAX_BITRATE / 2)
             {
                 duration = 333;
@@ -241,7 +241,7 @@ namespace VellaLix.Module.CTX
 
             if (realBandWidth > 0 && realBandWidth < MAX_BITRATE / 4)
             {
-                duration = DUARTION;
+                duration = DURATION;
             }
             else if (realBandWidth < MAX_BITRATE / 2)
             {

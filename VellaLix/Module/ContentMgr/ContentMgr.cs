@@ -13,9 +13,9 @@ namespace VellaLix.Module.ContentMgr
         private VellaLix.Module.CTX.ContentSender mSender;
         private ContentStateManaged mState;
         private VellaLix.Module.RestAPI.RestAPI mRestAPI;
-        public ContentMgr(VellaLix.Module.RestAPI.RestAPI resetAPI, IContentSenderCabllbacks callbacks)
+        public ContentMgr(VellaLix.Module.RestAPI.RestAPI restAPI, IContentSenderCallbacks callbacks)
         {
-            mRestAPI = resetAPI;
+            mRestAPI = restAPI;
             mSender = new VellaLix.Module.CTX.ContentSender(callbacks);
             mState = ContentStateManaged.ContentIdle;
         }
@@ -29,8 +29,8 @@ namespace VellaLix.Module.ContentMgr
         {
         }
 
-        public void setSeleteScreenRect(Rectangle rect) {
-            mSender.setSeleteScreenRect(rect);
+        public void setSelectScreenRect(Rectangle rect) {
+            mSender.setSelectScreenRect(rect);
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace VellaLix.Service.Implement
     /// engine. REST results arrive on a pool thread through the events below, an error result
     /// included; no call throws into its caller.
     /// </summary>
-    public class GalvelioService : IContentSenderCabllbacks
+    public class GalvelioService : IContentSenderCallbacks
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(GalvelioService).Name);
 

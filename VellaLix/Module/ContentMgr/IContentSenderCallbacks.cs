@@ -1,6 +1,6 @@
 namespace VellaLix.Module.ContentMgr
 {
-    public interface IContentSenderCabllbacks
+    public interface IContentSenderCallbacks
     {
         /// <summary>
         /// A content post took longer than the warning delay, in milliseconds.
