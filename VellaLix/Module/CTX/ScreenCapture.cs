@@ -88,7 +88,7 @@ namespace VellaLix.Module.CTX
                     }
 
                     // The downscale target is worked out from the captured size.
-                    BitmapResolution reso = determinateResoltion((int)x, (int)y);
+                    BitmapResolution reso = determineResolution((int)x, (int)y);
 
                     Bitmap b2 = b;
                     bool bNeedDispose = false;
@@ -151,11 +151,11 @@ namespace VellaLix.Module.CTX
         };
 
         // A capture larger than 1080p is scaled down to 1080p; a smaller one keeps its size.
-        private static BitmapResolution determinateResoltion(int sys_width, int sys_height)
+        private static BitmapResolution determineResolution(int sys_width, int sys_height)
         {
             BitmapResolution resolution = new BitmapResolution();
 
-            if (sys_width * sys_height <= 1920 * 1080
+            if (sys_width * sys_height <= DEFAULT_WIDTH * DEFAULT_HEIGHT
                 && sys_width <= 2880 && sys_height <= 1620)
             {
                 return null;
