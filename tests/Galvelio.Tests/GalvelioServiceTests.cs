@@ -27,9 +27,9 @@ namespace Galvelio.Tests
             Assert.Equal("9001", service.Session.loginData.cloudMeetingRoom.meetingNumber);
 
             var next = ServerFixture.Raised<RxHttpResult<MeetingRoomScheduledCallData>>(
-                h => service.MeetingSchedulerResult += h, h => service.MeetingSchedulerResult -= h, () => service.getmeetingSchduler(1000));
+                h => service.MeetingSchedulerResult += h, h => service.MeetingSchedulerResult -= h, () => service.getMeetingScheduler(1000));
             var none = ServerFixture.Raised<RxHttpResult<MeetingRoomScheduledCallData>>(
-                h => service.MeetingSchedulerResult += h, h => service.MeetingSchedulerResult -= h, () => service.getmeetingSchduler(2000));
+                h => service.MeetingSchedulerResult += h, h => service.MeetingSchedulerResult -= h, () => service.getMeetingScheduler(2000));
             var code = ServerFixture.Raised<RxHttpResult<ShareCodeInfo>>(
                 h => service.ShareCodeResult += h, h => service.ShareCodeResult -= h, () => service.restGetShareCodeInfo("10001"));
 

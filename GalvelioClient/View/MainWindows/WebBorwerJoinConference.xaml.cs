@@ -50,7 +50,7 @@ namespace GalvelioClient.View.MainWindows {
       log.Info(string.Format("WebBorwerJoinConference_Loaded,defaultSelectionBrush value:{0}", defaultSelectionBrush));
       var currentTime = AppUtils.ConvertToUnixTimestamp(DateTime.Now);
       //获取日程接口
-      GalvelioServiceFactory.getGalvelioService().getmeetingSchduler(currentTime);
+      GalvelioServiceFactory.getGalvelioService().getMeetingScheduler(currentTime);
 
     }
     private void HandleKeyPress(object sender, KeyEventArgs e) {

@@ -156,7 +156,7 @@ namespace VellaLix.Service.Implement
         /// <summary>
         /// The user's next scheduled meeting after the time, in milliseconds since the Unix epoch.
         /// </summary>
-        public void getmeetingSchduler(long time)
+        public void getMeetingScheduler(long time)
         {
             request(api => api.GetObjectResultObservable<MeetingRoomScheduledCallData>(new HttpGet(api.uris.getNextScheduledMeetingUri(time))),
                 r => MeetingSchedulerResult?.Invoke(r));

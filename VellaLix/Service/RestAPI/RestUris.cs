@@ -61,7 +61,7 @@ namespace VellaLix.Service.RestAPI
 
         public Uri getSoftSignUri() { return uri("/conference/sign"); }
 
-        public Uri getCloudMettingRoomConfig(string number) { return uri("/meetingroom/" + esc(number) + "/config"); }
+        public Uri getCloudMeetingRoomConfig(string number) { return uri("/meetingroom/" + esc(number) + "/config"); }
 
         public Uri getAiUserInfo() { return uri("/ai/user"); }
 

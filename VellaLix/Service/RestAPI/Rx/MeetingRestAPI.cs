@@ -86,7 +86,7 @@ namespace VellaLix.Service.RestAPI.Rx
         {
             Log.Info(string.Format("GetCloudMeetingConfig,cloudMeetingNumber:{0}", cloudMeetingNumber));
 
-            var uri = uris.getCloudMettingRoomConfig(cloudMeetingNumber);
+            var uri = uris.getCloudMeetingRoomConfig(cloudMeetingNumber);
             HttpGet get = new HttpGet(uri);
             return GetObjectResultObservable<CloudMeetingRoom>(get);
         }
