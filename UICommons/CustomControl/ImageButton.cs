@@ -77,15 +77,15 @@ namespace UICommons.CustomControl
             get
             {
                 // Same fallback and write-back as DisableBackground.
-                var res = (Brush)GetValue(Prerssed_Background_Property);
+                var res = (Brush)GetValue(Pressed_Background_Property);
                 if (res == null)
                 {
-                    SetValue(Prerssed_Background_Property, Background);
+                    SetValue(Pressed_Background_Property, Background);
                     res = Background;
                 }
                 return res;
             }
-            set { SetValue(Prerssed_Background_Property, value); }
+            set { SetValue(Pressed_Background_Property, value); }
         }
         /// <summary>
         /// Fill stretches the image to the button's size and ignores its aspect ratio.
@@ -109,6 +109,6 @@ namespace UICommons.CustomControl
         public static readonly DependencyProperty Hover_CommonButton_Property = DependencyProperty.Register("HoverImage", typeof(ImageSource), typeof(ImageButton), new FrameworkPropertyMetadata(null));
         public static readonly DependencyProperty Hover_Background_Property = DependencyProperty.Register("HoverBackground", typeof(Brush), typeof(ImageButton), new FrameworkPropertyMetadata(BackgroundProperty.DefaultMetadata.DefaultValue));
         public static readonly DependencyProperty Pressed_CommonButton_Property = DependencyProperty.Register("PressedImage", typeof(ImageSource), typeof(ImageButton), new FrameworkPropertyMetadata(null));
-        public static readonly DependencyProperty Prerssed_Background_Property = DependencyProperty.Register("PressedBackground", typeof(Brush), typeof(ImageButton), new FrameworkPropertyMetadata(BackgroundProperty.DefaultMetadata.DefaultValue));
+        public static readonly DependencyProperty Pressed_Background_Property = DependencyProperty.Register("PressedBackground", typeof(Brush), typeof(ImageButton), new FrameworkPropertyMetadata(BackgroundProperty.DefaultMetadata.DefaultValue));
     }
 }
