@@ -29,7 +29,7 @@ namespace GalvelioClient
         /// </summary>
         private bool pendingContentOnly;
 
-        public static AppUIState getIntance()
+        public static AppUIState getInstance()
         {
             return Lazy.Value;
         }
@@ -46,7 +46,7 @@ namespace GalvelioClient
         public UIDialType CallType { get; set; } = UIDialType.AudioVideo;
         public UICallSessionMode CallSessionMode { get; set; }
         public bool mAnonymousCall;
-        public bool IsScheduledMeeetingControl { get; set; }
+        public bool IsScheduledMeetingControl { get; set; }
 
         /// <summary>
         /// The signed-in user's own meeting room; empty until sign-in.
@@ -70,7 +70,7 @@ namespace GalvelioClient
         /// </summary>
         public string ErrorLanguage { get; private set; }
 
-        public void UpdataViewModelData(string errorLanguage)
+        public void UpdateViewModelData(string errorLanguage)
         {
             ErrorLanguage = errorLanguage;
         }

@@ -193,7 +193,7 @@ namespace GalvelioClient.Common
             Application.Current.Resources.MergedDictionaries.Add(countryCodeDict);
             Application.Current.Resources.MergedDictionaries.Add(appBasicDict);
 
-            AppUIState.getIntance().UpdataViewModelData(currentErrorLanguage);
+            AppUIState.getInstance().UpdateViewModelData(currentErrorLanguage);
         }
 
         public LanguageInfo GetLanguageInfoByCode(string code)
@@ -296,7 +296,7 @@ namespace GalvelioClient.Common
             Utils.WriteRegedit(Registry.CurrentUser, languageRegistryPath,
                 "LanguageViewModel", CurrentLanguageInfo.Code, RegistryValueKind.String);
 
-            AppUIState.getIntance().UpdataViewModelData(currentErrorLanguage);
+            AppUIState.getInstance().UpdateViewModelData(currentErrorLanguage);
             log.Info($"SwitchLanguage, CurrentLanguageCode:{CurrentLanguageCode}, currentH5Language:{currentH5Language}, currentErrorLanguage:{currentErrorLanguage}");
         }
 

@@ -31,7 +31,7 @@ namespace GalvelioClient.View
         {
             InitializeComponent();
             DataContext = viewModel;
-            AppUIState.getIntance().MainControlWindow = this;
+            AppUIState.getInstance().MainControlWindow = this;
 
             var service = GalvelioServiceFactory.getGalvelioService();
             service.LoginResult += result => Dispatcher.BeginInvoke(new Action(() => OnLogin(result)));
@@ -59,7 +59,7 @@ namespace GalvelioClient.View
                 new PopupNotify().SetParameter(result.Error, this);
                 return;
             }
-            AppUIState.getIntance().CloudMeetingRoom = result.Data.cloudMeetingRoom ?? new CloudMeetingRoom();
+            AppUIState.getInstance().CloudMeetingRoom = result.Data.cloudMeetingRoom ?? new CloudMeetingRoom();
             var defaults = StringDbManager.GetInstance().GetLocalAppSetting(result.Data.indentity).DefaultMicCameraConfig;
             CallService.GetService().InCallMicMute = defaults.IsSettingDisableMic;
             CallService.GetService().InCallVideoMute = defaults.IsSettingDisableCamera;
@@ -82,8 +82,8 @@ namespace GalvelioClient.View
             }
             shareCenterOverlay?.Close();
             shareCenterOverlay = null;
-            AppUIState.getIntance().MainWindowLabel = route;
-            AppUIState.getIntance().ConfPageLabel = confRoute;
+            AppUIState.getInstance().MainWindowLabel = route;
+            AppUIState.getInstance().ConfPageLabel = confRoute;
             PageFrame.Content = shownPage = page;
             return true;
         }
@@ -111,16 +111,16 @@ namespace GalvelioClient.View
 
         private void VideoButton_Click(object sender, RoutedEventArgs e)
         {
-            if (ShowPage(videoPage, MainWindowRoute.SettingsPage, AppUIState.getIntance().ConfPageLabel))
+            if (ShowPage(videoPage, MainWindowRoute.SettingsPage, AppUIState.getInstance().ConfPageLabel))
             {
-                AppUIState.getIntance().SetPageLabel = SetPageRoute.SetVideoPage;
+                AppUIState.getInstance().SetPageLabel = SetPageRoute.SetVideoPage;
                 videoPage.Init();
             }
         }
 
         private void ShareCenterButton_Click(object sender, RoutedEventArgs e)
         {
-            if (ShowPage(shareCenterPage, MainWindowRoute.ShareCenterPage, AppUIState.getIntance().ConfPageLabel))
+            if (ShowPage(shareCenterPage, MainWindowRoute.ShareCenterPage, AppUIState.getInstance().ConfPageLabel))
             {
                 shareCenterOverlay = new WebBrowserOverlay(PageFrame, this);
                 shareCenterPage.OpenShareCenterWebBrowser(shareCenterOverlay);

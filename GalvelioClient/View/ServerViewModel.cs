@@ -195,7 +195,7 @@ namespace GalvelioClient.View
                 {
                     // AddressInfo may be null, in which case no host matches and the fallback
                     // below selects the first server.
-                    if(c.Host == AppUIState.getIntance().AddressInfo?.mServerAddress)
+                    if(c.Host == AppUIState.getInstance().AddressInfo?.mServerAddress)
                     {
                         SelectedCustomServer = c;
                         ServerHost = c.Host;
@@ -219,9 +219,9 @@ namespace GalvelioClient.View
                 EditableHostVisibility = Visibility.Visible;
                 SelectHostVisibility = Visibility.Collapsed;
                 // With no AddressInfo, host and both ports become null and the fields show empty.
-                ServerHost = AppUIState.getIntance().AddressInfo?.mDisplayAddress;
-                ServerHttpPort = AppUIState.getIntance().AddressInfo?.mHttpPort.ToString();
-                ServerHttpsPort = AppUIState.getIntance().AddressInfo?.mHttpsPort.ToString();
+                ServerHost = AppUIState.getInstance().AddressInfo?.mDisplayAddress;
+                ServerHttpPort = AppUIState.getInstance().AddressInfo?.mHttpPort.ToString();
+                ServerHttpsPort = AppUIState.getInstance().AddressInfo?.mHttpsPort.ToString();
                 IsServerPortReadOnly = false;
             }
         }

@@ -161,7 +161,7 @@ namespace GalvelioClient.View
                         param.symbolicLink = videoInDeviceList[pos].symbolicLink;
                         param.vidCapOrdinal = VideoCaptureOrdinalManaged.VID_CAP_SECONDARY;
                         GalvelioServiceFactory.getGalvelioService()?.ChooseMediaDev(param);
-                        if (AppUIState.getIntance().MainWindowLabel ==MainWindowRoute.SettingsPage&& AppUIState.getIntance().SetPageLabel==SetPageRoute.SetVideoPage)
+                        if (AppUIState.getInstance().MainWindowLabel ==MainWindowRoute.SettingsPage&& AppUIState.getInstance().SetPageLabel==SetPageRoute.SetVideoPage)
                              GalvelioServiceFactory.getGalvelioService()?.StartCamera(parameter: VideoCaptureOrdinalManaged.VID_CAP_SECONDARY);
  
                         break;
@@ -183,7 +183,7 @@ namespace GalvelioClient.View
                             param.symbolicLink = videoInDeviceList[i].symbolicLink;
                             param.vidCapOrdinal = VideoCaptureOrdinalManaged.VID_CAP_SECONDARY;
                             GalvelioServiceFactory.getGalvelioService()?.ChooseMediaDev(param);
-                            if (AppUIState.getIntance().MainWindowLabel ==MainWindowRoute.SettingsPage&& AppUIState.getIntance().SetPageLabel==SetPageRoute.SetVideoPage)
+                            if (AppUIState.getInstance().MainWindowLabel ==MainWindowRoute.SettingsPage&& AppUIState.getInstance().SetPageLabel==SetPageRoute.SetVideoPage)
                                  GalvelioServiceFactory.getGalvelioService()?.StartCamera(parameter: VideoCaptureOrdinalManaged.VID_CAP_SECONDARY);
  
                             DatabaseService.GetService().AppSettingsInfo.videoInID = DatabaseService.GetService().AppsettingsHistory.videoInID;
@@ -201,7 +201,7 @@ namespace GalvelioClient.View
                     param.symbolicLink = videoInDeviceList[0].symbolicLink;
                     param.vidCapOrdinal = VideoCaptureOrdinalManaged.VID_CAP_SECONDARY;
                     GalvelioServiceFactory.getGalvelioService()?.ChooseMediaDev(param);
-                    if (AppUIState.getIntance().MainWindowLabel ==MainWindowRoute.SettingsPage&& AppUIState.getIntance().SetPageLabel==SetPageRoute.SetVideoPage)
+                    if (AppUIState.getInstance().MainWindowLabel ==MainWindowRoute.SettingsPage&& AppUIState.getInstance().SetPageLabel==SetPageRoute.SetVideoPage)
                          GalvelioServiceFactory.getGalvelioService()?.StartCamera(parameter: VideoCaptureOrdinalManaged.VID_CAP_SECONDARY);
  
                     SetAppSettingsInfo();
@@ -325,7 +325,7 @@ namespace GalvelioClient.View
         private void Page_Loaded(object sender, RoutedEventArgs e)
         {
             //设置icamera  窗口覆盖
-            Window parentWindow = AppUIState.getIntance().MainControlWindow;
+            Window parentWindow = AppUIState.getInstance().MainControlWindow;
 
 
             // Any earlier overlay is closed before a new one is made, so each load leaves only one

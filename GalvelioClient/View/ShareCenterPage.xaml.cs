@@ -123,12 +123,12 @@ namespace GalvelioClient.View
                         
                         if (parseFlag)
                         {
-                            AppUIState.getIntance().OpenShareCenterPlayWindow(customWidth);
+                            AppUIState.getInstance().OpenShareCenterPlayWindow(customWidth);
                         }
                         else
                         {
                             // When the decoded URL is empty, no player window opens at all.
-                            AppUIState.getIntance().OpenShareCenterPlayWindow(0);
+                            AppUIState.getInstance().OpenShareCenterPlayWindow(0);
                         }
                     }
                 }

@@ -22,7 +22,7 @@ namespace GalvelioClient.View
         {
             DataContext = DataManager.GetInstance();
             meetingName.Text = AccountService.GetService().LoginResponse?.userProfile?.displayName;
-            meetingNumber.Text = AppUIState.getIntance().CloudMeetingRoom.meetingNumber;
+            meetingNumber.Text = AppUIState.getInstance().CloudMeetingRoom.meetingNumber;
         }
 
         private void WhatisMeetingRoom_MouseUp(object sender, MouseButtonEventArgs e)
@@ -37,8 +37,8 @@ namespace GalvelioClient.View
         {
             // This dials the user's own cloud meeting room number and logs that number after the
             // call is prepared.
-            AppUIState.getIntance().PrepareToMakeCall(AppUIState.getIntance().CloudMeetingRoom.meetingNumber);
-            log.Info(string.Format("WebBorwerLaunchNativeConfPage call meeting room:{0}", AppUIState.getIntance().CloudMeetingRoom.meetingNumber));
+            AppUIState.getInstance().PrepareToMakeCall(AppUIState.getInstance().CloudMeetingRoom.meetingNumber);
+            log.Info(string.Format("WebBorwerLaunchNativeConfPage call meeting room:{0}", AppUIState.getInstance().CloudMeetingRoom.meetingNumber));
         }
     }
 }

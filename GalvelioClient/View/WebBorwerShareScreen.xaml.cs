@@ -53,9 +53,9 @@ namespace GalvelioClient.View
         {
             if (e.Key == Key.Return)
             {
-                if (AppUIState.getIntance().MainWindowLabel == MainWindowRoute.ConferencesPage)
+                if (AppUIState.getInstance().MainWindowLabel == MainWindowRoute.ConferencesPage)
                 {
-                    if (AppUIState.getIntance().ConfPageLabel == ConfPageRoute.ConfShareScreen)
+                    if (AppUIState.getInstance().ConfPageLabel == ConfPageRoute.ConfShareScreen)
                     {
                         this.StartShare();
                     }
@@ -117,13 +117,13 @@ namespace GalvelioClient.View
                 string content = System.Web.HttpUtility.UrlEncode(phone, Encoding.GetEncoding("GB2312"));
 
                 //发起会议
-                AppUIState.getIntance().CallType = UIDialType.ContentOnly;
-                AppUIState.getIntance().IsScheduledMeeetingControl = false;
-                AppUIState.getIntance().CallSessionMode = UICallSessionMode.CallOnly;
-                AppUIState.getIntance().mAnonymousCall = false;
+                AppUIState.getInstance().CallType = UIDialType.ContentOnly;
+                AppUIState.getInstance().IsScheduledMeetingControl = false;
+                AppUIState.getInstance().CallSessionMode = UICallSessionMode.CallOnly;
+                AppUIState.getInstance().mAnonymousCall = false;
                 // The number arrives URL-encoded in GB2312, so non-ASCII characters become
                 // percent-escaped GB2312 bytes and a space becomes '+'.
-                AppUIState.getIntance().PrepareToMakeCall(content, false, true);
+                AppUIState.getInstance().PrepareToMakeCall(content, false, true);
             }            
         }
 

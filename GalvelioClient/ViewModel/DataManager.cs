@@ -149,7 +149,7 @@ namespace GalvelioClient.ViewModel
         /// </summary>
         public void JoinMeeting(string encodedNumber)
         {
-            AppUIState.getIntance().PrepareToMakeCall(encodedNumber, false);
+            AppUIState.getInstance().PrepareToMakeCall(encodedNumber, false);
         }
 
         private static void onUiThread(Action action)

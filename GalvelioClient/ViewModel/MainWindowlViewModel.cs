@@ -128,7 +128,7 @@ namespace GalvelioClient.ViewModel
         {
             // The download callback may run off the UI thread, so decoding and the property update
             // are marshalled to the dispatcher.
-            AppUIState.getIntance().AppDispatcher.Invoke(() =>
+            AppUIState.getInstance().AppDispatcher.Invoke(() =>
             {
                 BitmapImage image = decodeImage(localFileName);
                 setUserPortrait(image);

@@ -55,8 +55,8 @@ namespace GalvelioClient.View.MainWindows {
     }
     private void HandleKeyPress(object sender, KeyEventArgs e) {
       if (e.Key == System.Windows.Input.Key.Return) {
-        if (AppUIState.getIntance().MainWindowLabel == MainWindowRoute.ConferencesPage) {
-          if (AppUIState.getIntance().ConfPageLabel == ConfPageRoute.ConfAddPage) {
+        if (AppUIState.getInstance().MainWindowLabel == MainWindowRoute.ConferencesPage) {
+          if (AppUIState.getInstance().ConfPageLabel == ConfPageRoute.ConfAddPage) {
             joinMeetingStart();
           }
         }
@@ -161,10 +161,10 @@ namespace GalvelioClient.View.MainWindows {
       // the Click handlers set.
       DataManager.GetInstance().InCallVideoMute = cb_joinCloseCamera.IsChecked == null ? false : (bool)cb_joinCloseCamera.IsChecked;
       DataManager.GetInstance().InCallMicMute = cb_joinMute.IsChecked == null ? false : (bool)cb_joinMute.IsChecked;
-      AppUIState.getIntance().CallType = UIDialType.AudioVideo;
-      AppUIState.getIntance().IsScheduledMeeetingControl = false;
-      AppUIState.getIntance().CallSessionMode = UICallSessionMode.CallOnly;
-      AppUIState.getIntance().mAnonymousCall = false;
+      AppUIState.getInstance().CallType = UIDialType.AudioVideo;
+      AppUIState.getInstance().IsScheduledMeetingControl = false;
+      AppUIState.getInstance().CallSessionMode = UICallSessionMode.CallOnly;
+      AppUIState.getInstance().mAnonymousCall = false;
 
       return encodedPhone;
     }

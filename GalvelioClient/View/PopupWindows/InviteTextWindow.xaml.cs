@@ -105,7 +105,7 @@ namespace GalvelioClient.View.PopupWindows
             {
                 log.Error("clip text to board failed ex:" + ex.Message);
                 PopupNotify popupNotify = new PopupNotify();
-                popupNotify.SetParameter((string)System.Windows.Application.Current.FindResource("Copy2ClipboardFail"), AppUIState.getIntance().MainControlWindow);
+                popupNotify.SetParameter((string)System.Windows.Application.Current.FindResource("Copy2ClipboardFail"), AppUIState.getInstance().MainControlWindow);
             }
             finally
             {
