@@ -19,9 +19,9 @@ namespace GalvelioClient.View
     public partial class MainWindow : Window
     {
         private readonly MainWindowlViewModel viewModel = new MainWindowlViewModel();
-        private readonly WebBorwerJoinConference joinPage = new WebBorwerJoinConference();
-        private readonly WebBorwerShareScreen shareScreenPage = new WebBorwerShareScreen();
-        private readonly WebBorwerLaunchNativeConfPage meetingRoomPage = new WebBorwerLaunchNativeConfPage();
+        private readonly WebBrowserJoinConference joinPage = new WebBrowserJoinConference();
+        private readonly WebBrowserShareScreen shareScreenPage = new WebBrowserShareScreen();
+        private readonly WebBrowserLaunchNativeConfPage meetingRoomPage = new WebBrowserLaunchNativeConfPage();
         private readonly SettingsVideoSetPage videoPage = new SettingsVideoSetPage();
         private readonly ShareCenterPage shareCenterPage = new ShareCenterPage();
         private WebBrowserOverlay shareCenterOverlay;

@@ -17,15 +17,15 @@ using VellaLix.Service.Implement;
 
 namespace GalvelioClient.View.MainWindows {
   /// <summary>
-  /// Interaction logic for WebBorwerJoinConference.xaml
+  /// Interaction logic for WebBrowserJoinConference.xaml
   /// </summary>
-  public partial class WebBorwerJoinConference : Page {
-    private static log4net.ILog log = log4net.LogManager.GetLogger(typeof(WebBorwerJoinConference).Name);
+  public partial class WebBrowserJoinConference : Page {
+    private static log4net.ILog log = log4net.LogManager.GetLogger(typeof(WebBrowserJoinConference).Name);
 
     private System.Windows.Media.Brush defaultSelectionBrush = null;
-    public WebBorwerJoinConference() {
+    public WebBrowserJoinConference() {
       InitializeComponent();
-      Loaded += WebBorwerJoinConference_Loaded;
+      Loaded += WebBrowserJoinConference_Loaded;
       DataContext = DataManager.GetInstance();
       DataManager.GetInstance().PropertyChanged += (s, e) => {
         if (e.PropertyName == "ScheduledData") {
@@ -38,7 +38,7 @@ namespace GalvelioClient.View.MainWindows {
       };
     }
 
-    private void WebBorwerJoinConference_Loaded(object sender, RoutedEventArgs e) {
+    private void WebBrowserJoinConference_Loaded(object sender, RoutedEventArgs e) {
       GalvelioServiceFactory.getGalvelioService().restGetCallHistory();
       Window currentWindow = Window.GetWindow(this);
       // This is attached to the whole window, so Enter joins only when the route state shows the
@@ -47,7 +47,7 @@ namespace GalvelioClient.View.MainWindows {
       defaultSelectionBrush = InputNumber.SelectionBrush;
       cb_joinCloseCamera.IsChecked = DataManager.GetInstance().InCallVideoMute;
       cb_joinMute.IsChecked = DataManager.GetInstance().InCallMicMute;
-      log.Info(string.Format("WebBorwerJoinConference_Loaded,defaultSelectionBrush value:{0}", defaultSelectionBrush));
+      log.Info(string.Format("WebBrowserJoinConference_Loaded,defaultSelectionBrush value:{0}", defaultSelectionBrush));
       var currentTime = AppUtils.ConvertToUnixTimestamp(DateTime.Now);
       //获取日程接口
       GalvelioServiceFactory.getGalvelioService().getMeetingScheduler(currentTime);

@@ -16,23 +16,23 @@ using System.Windows.Input;
 namespace GalvelioClient.View
 {
     /// <summary>
-    /// WebBorwerShareScreen.xaml 的交互逻辑
+    /// WebBrowserShareScreen.xaml 的交互逻辑
     /// </summary>
-    public partial class WebBorwerShareScreen : Page
+    public partial class WebBrowserShareScreen : Page
     {
         private Popup myPopup;
 
-        private static log4net.ILog log = log4net.LogManager.GetLogger(typeof(WebBorwerShareScreen).Name);
+        private static log4net.ILog log = log4net.LogManager.GetLogger(typeof(WebBrowserShareScreen).Name);
         private bool haveClick = false;
         List<CallHistoryData> lstHistroy = new List<CallHistoryData>();
 
-        public WebBorwerShareScreen()
+        public WebBrowserShareScreen()
         {
             InitializeComponent();
-            this.Loaded += WebBorwerShareScreen_Loaded;
+            this.Loaded += WebBrowserShareScreen_Loaded;
         }
 
-        private void WebBorwerShareScreen_Loaded(object sender, RoutedEventArgs e)
+        private void WebBrowserShareScreen_Loaded(object sender, RoutedEventArgs e)
         {
             // The field starts with no history entry preselected.
             comboCallHistory.SelectedIndex = -1;

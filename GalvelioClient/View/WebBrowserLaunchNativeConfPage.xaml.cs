@@ -8,12 +8,12 @@ using System.Windows.Input;
 namespace GalvelioClient.View
 {
     /// <summary>
-    /// WebBorwerLaunchNativeConfPage.xaml 的交互逻辑
+    /// WebBrowserLaunchNativeConfPage.xaml 的交互逻辑
     /// </summary>
-    public partial class WebBorwerLaunchNativeConfPage : Page
+    public partial class WebBrowserLaunchNativeConfPage : Page
     {
-        private static log4net.ILog log = log4net.LogManager.GetLogger(typeof(WebBorwerLaunchNativeConfPage).Name);
-        public WebBorwerLaunchNativeConfPage()
+        private static log4net.ILog log = log4net.LogManager.GetLogger(typeof(WebBrowserLaunchNativeConfPage).Name);
+        public WebBrowserLaunchNativeConfPage()
         {
             InitializeComponent();
         }
@@ -38,7 +38,7 @@ namespace GalvelioClient.View
             // This dials the user's own cloud meeting room number and logs that number after the
             // call is prepared.
             AppUIState.getInstance().PrepareToMakeCall(AppUIState.getInstance().CloudMeetingRoom.meetingNumber);
-            log.Info(string.Format("WebBorwerLaunchNativeConfPage call meeting room:{0}", AppUIState.getInstance().CloudMeetingRoom.meetingNumber));
+            log.Info(string.Format("WebBrowserLaunchNativeConfPage call meeting room:{0}", AppUIState.getInstance().CloudMeetingRoom.meetingNumber));
         }
     }
 }
