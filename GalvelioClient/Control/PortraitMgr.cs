@@ -26,7 +26,7 @@ namespace GalvelioClient.Control
         /// The portrait downloaded before, else the default one; in that case the URL is downloaded
         /// and onDownloaded gets the URL and the local file when it is there.
         /// </summary>
-        public BitmapImage getPortait(string url, Action<string, string> onDownloaded)
+        public BitmapImage getPortrait(string url, Action<string, string> onDownloaded)
         {
             if (!string.IsNullOrEmpty(url))
             {

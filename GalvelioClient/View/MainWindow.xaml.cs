@@ -18,7 +18,7 @@ namespace GalvelioClient.View
     /// </summary>
     public partial class MainWindow : Window
     {
-        private readonly MainWindowlViewModel viewModel = new MainWindowlViewModel();
+        private readonly MainWindowViewModel viewModel = new MainWindowViewModel();
         private readonly WebBrowserJoinConference joinPage = new WebBrowserJoinConference();
         private readonly WebBrowserShareScreen shareScreenPage = new WebBrowserShareScreen();
         private readonly WebBrowserLaunchNativeConfPage meetingRoomPage = new WebBrowserLaunchNativeConfPage();

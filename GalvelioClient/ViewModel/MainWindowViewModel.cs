@@ -9,7 +9,7 @@ namespace GalvelioClient.ViewModel
     /// <summary>
     /// Holds the signed-in user's name, number and portrait for the main window binding.
     /// </summary>
-    class MainWindowlViewModel : ObservableObject
+    class MainWindowViewModel : ObservableObject
     {
         private DeviceInfo mSelectDevice;
 
@@ -23,7 +23,7 @@ namespace GalvelioClient.ViewModel
         /// </summary>
         private BitmapImage mRoundImage = (BitmapImage)System.Windows.Application.Current.FindResource("imageDefaulContact");
 
-        public MainWindowlViewModel()
+        public MainWindowViewModel()
         {
 
         }
@@ -119,12 +119,12 @@ namespace GalvelioClient.ViewModel
                 UserNumber = phoneNum;
                 // The returned image is shown at once; the callback later replaces it with the
                 // downloaded file.
-                BitmapImage image = PortraitMgr.getInstance().getPortait(userProfile.profilePicture, onUserIamgeDownloadCompleted);
+                BitmapImage image = PortraitMgr.getInstance().getPortrait(userProfile.profilePicture, onUserImageDownloadCompleted);
                 setUserPortrait(image);
             }
         }
 
-        private void onUserIamgeDownloadCompleted(string url, String localFileName)
+        private void onUserImageDownloadCompleted(string url, String localFileName)
         {
             // The download callback may run off the UI thread, so decoding and the property update
             // are marshalled to the dispatcher.
@@ -170,6 +170,6 @@ namespace GalvelioClient.ViewModel
             }
         }
 
-        private static log4net.ILog log = log4net.LogManager.GetLogger(typeof(MainWindowlViewModel).Name);
+        private static log4net.ILog log = log4net.LogManager.GetLogger(typeof(MainWindowViewModel).Name);
     }
 }
