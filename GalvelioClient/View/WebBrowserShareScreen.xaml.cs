@@ -148,29 +148,29 @@ namespace GalvelioClient.View
 
         private void ToggleButton_Click(object sender, RoutedEventArgs e)
         {
-            // PopisOpend is bound to the popup's IsOpen, so toggling it opens or closes the
+            // IsPopupOpen is bound to the popup's IsOpen, so toggling it opens or closes the
             // drop-down.
-            DataManager.GetInstance().PopisOpend = !DataManager.GetInstance().PopisOpend;
+            DataManager.GetInstance().IsPopupOpen = !DataManager.GetInstance().IsPopupOpen;
         }
 
         private void ToggleButton_LostFocus(object sender, RoutedEventArgs e)
         {
             //点击外面的区域，访问lostfocus，这个是数据的变化
-            DataManager.GetInstance().PopisOpend = false;
+            DataManager.GetInstance().IsPopupOpen = false;
         }
 
         /// <summary>
         /// Picking an entry, closing the list, or losing focus all close the popup through the same
-        /// PopisOpend flag.
+        /// IsPopupOpen flag.
         /// </summary>
         private void cbobox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            DataManager.GetInstance().PopisOpend = false;
+            DataManager.GetInstance().IsPopupOpen = false;
         }
 
         private void comboCallHistory_DropDownClosed(object sender, EventArgs e)
         {
-            DataManager.GetInstance().PopisOpend = false;
+            DataManager.GetInstance().IsPopupOpen = false;
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace GalvelioClient.View
 
         private void PART_EditableTextBox_LostFocus(object sender, RoutedEventArgs e)
         {
-            DataManager.GetInstance().PopisOpend = false;
+            DataManager.GetInstance().IsPopupOpen = false;
         }
     }
 }

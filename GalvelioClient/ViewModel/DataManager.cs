@@ -25,7 +25,7 @@ namespace GalvelioClient.ViewModel
         private ShareCodeInfo shareCode;
         private string qrString;
         private BitmapImage qrDynImage;
-        private bool popisOpend;
+        private bool isPopupOpen;
         private CallHistoryData selectHistory;
         private string historyFilter;
 
@@ -100,10 +100,10 @@ namespace GalvelioClient.ViewModel
             get { return AccountService.GetService().LoginResponse?.userProfile?.cellPhone; }
         }
 
-        public bool PopisOpend
+        public bool IsPopupOpen
         {
-            get { return popisOpend; }
-            set { popisOpend = value; RaisePropertyChanged("PopisOpend"); }
+            get { return isPopupOpen; }
+            set { isPopupOpen = value; RaisePropertyChanged("IsPopupOpen"); }
         }
 
         public CallHistoryData SelectHistory
