@@ -32,8 +32,8 @@ namespace GalvelioClient.View.MainWindows {
           // The row shows the next scheduled meeting, and is hidden while there is none.
           var scheduled = DataManager.GetInstance().ScheduledData;
           scheduleGrid.Visibility = scheduled?.conferenceNumber == null ? Visibility.Collapsed : Visibility.Visible;
-          ScheduName.Text = scheduled?.conferenceNumber;
-          ScheduTime.Text = DateTimeOffset.FromUnixTimeMilliseconds(scheduled?.startTime ?? 0).LocalDateTime.ToString("yyyy-MM-dd HH:mm");
+          ScheduleName.Text = scheduled?.conferenceNumber;
+          ScheduleTime.Text = DateTimeOffset.FromUnixTimeMilliseconds(scheduled?.startTime ?? 0).LocalDateTime.ToString("yyyy-MM-dd HH:mm");
         }
       };
     }
@@ -69,8 +69,8 @@ namespace GalvelioClient.View.MainWindows {
 
     private void CheckEmptyString(string tempNumber) {
       if (!string.IsNullOrEmpty(tempNumber)) {
-        var tempCallesHistories = DataManager.GetInstance().CallHistoryInfo.Where(r => (r.number != null && r.number.Equals(tempNumber)) || (r.displayName != null && r.displayName.Equals(tempNumber)));
-        CallHistoryData tempSelectCall = tempCallesHistories?.FirstOrDefault();
+        var tempCallHistories = DataManager.GetInstance().CallHistoryInfo.Where(r => (r.number != null && r.number.Equals(tempNumber)) || (r.displayName != null && r.displayName.Equals(tempNumber)));
+        CallHistoryData tempSelectCall = tempCallHistories?.FirstOrDefault();
         var tempCallSelect = DataManager.GetInstance().CallHistoryInfo.Where(r => (r.number != null && r.number.Contains(tempNumber)) || (r.displayName != null && r.displayName.Contains(tempNumber)));
         // An entry is selected only when exactly one entry contains the text and one matches it
         // exactly. Typing "800" with entries "800" and "8001" matches two, so nothing is selected.
@@ -127,7 +127,7 @@ namespace GalvelioClient.View.MainWindows {
       }
     }
 
-    private void ListBox_MouseLeftButtonDown(object sender, RoutedEventArgs e) {
+    private void ListBox_MouseLeftButtonUp(object sender, RoutedEventArgs e) {
 
     }
 
@@ -142,11 +142,10 @@ namespace GalvelioClient.View.MainWindows {
     }
 
     private void cb_joinCloseCamera_Click(object sender, RoutedEventArgs e) {
-      bool tempCheck = cb_joinCloseCamera.IsChecked == null ? false : (bool)cb_joinCloseCamera.IsChecked;
-      DataManager.GetInstance().InCallVideoMute = tempCheck;
+      DataManager.GetInstance().InCallVideoMute = cb_joinCloseCamera.IsChecked ?? false;
     }
 
-    private void btnjoinMeeeting_Click(object sender, RoutedEventArgs e) {
+    private void btnJoinMeeting_Click(object sender, RoutedEventArgs e) {
       DataManager.GetInstance().SelectHistory = null;
       joinMeetingStart();
     }
@@ -159,8 +158,8 @@ namespace GalvelioClient.View.MainWindows {
       DataManager.GetInstance().callNumber = callNumber;
       // The mute flags are read again from the check boxes at join time, so they override whatever
       // the Click handlers set.
-      DataManager.GetInstance().InCallVideoMute = cb_joinCloseCamera.IsChecked == null ? false : (bool)cb_joinCloseCamera.IsChecked;
-      DataManager.GetInstance().InCallMicMute = cb_joinMute.IsChecked == null ? false : (bool)cb_joinMute.IsChecked;
+      DataManager.GetInstance().InCallVideoMute = cb_joinCloseCamera.IsChecked ?? false;
+      DataManager.GetInstance().InCallMicMute = cb_joinMute.IsChecked ?? false;
       AppUIState.getInstance().CallType = UIDialType.AudioVideo;
       AppUIState.getInstance().IsScheduledMeetingControl = false;
       AppUIState.getInstance().CallSessionMode = UICallSessionMode.CallOnly;
@@ -189,26 +188,26 @@ namespace GalvelioClient.View.MainWindows {
           haveClick = false;
           timer.Stop();
         };
-        string getJionMeetingNumber = string.Empty;
+        string joinMeetingNumber = string.Empty;
         //日程会议
         if (scheduleCallNumber.Equals("")) {
           // A selected history entry wins over typed text; the Join button clears the selection
           // first so the typed number is used.
           if ((DataContext as DataManager)?.SelectHistory != null) {
-            getJionMeetingNumber = (DataContext as DataManager).SelectHistory.number;
+            joinMeetingNumber = (DataContext as DataManager).SelectHistory.number;
           }
           else {
-            getJionMeetingNumber = (DataContext as DataManager)?.JoinMeetingNumber;
+            joinMeetingNumber = (DataContext as DataManager)?.JoinMeetingNumber;
           }
-          getJionMeetingNumber = StringExtended.RemoveWhitespace(getJionMeetingNumber);
-          if (string.IsNullOrEmpty(getJionMeetingNumber))
+          joinMeetingNumber = StringExtended.RemoveWhitespace(joinMeetingNumber);
+          if (string.IsNullOrEmpty(joinMeetingNumber))
             return;
         }
         else {
           // The scheduled number is used as given, with no whitespace removal and no empty check.
-          getJionMeetingNumber = scheduleCallNumber;
+          joinMeetingNumber = scheduleCallNumber;
         }
-        DataManager.GetInstance().JoinMeeting(SetDefaultCallValue(getJionMeetingNumber));
+        DataManager.GetInstance().JoinMeeting(SetDefaultCallValue(joinMeetingNumber));
         //重新获取呼叫历史记录
         GalvelioServiceFactory.getGalvelioService().restGetCallHistory();
       }
