@@ -102,11 +102,11 @@ namespace GalvelioClient.View
                         // "...&customWidth=1280&..." gives 1280. A single digit does not match,
                         // and then 0 is passed.
                         Regex reg = new Regex(@"customWidth=[0-9]{2,6}\b");
-                        MatchCollection matchs = reg.Matches(decodeStr);
+                        MatchCollection matches = reg.Matches(decodeStr);
                         bool parseFlag = false;
-                        if (matchs != null && matchs.Count > 0)
+                        if (matches != null && matches.Count > 0)
                         {
-                            string matchStr = matchs[0]?.Value;
+                            string matchStr = matches[0]?.Value;
                             matchStr = System.Text.RegularExpressions.Regex.Replace(matchStr, "customWidth=","");
                             if (!string.IsNullOrEmpty(matchStr))
                             {

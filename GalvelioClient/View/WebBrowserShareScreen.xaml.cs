@@ -24,7 +24,7 @@ namespace GalvelioClient.View
 
         private static log4net.ILog log = log4net.LogManager.GetLogger(typeof(WebBrowserShareScreen).Name);
         private bool haveClick = false;
-        List<CallHistoryData> lstHistroy = new List<CallHistoryData>();
+        List<CallHistoryData> lstHistory = new List<CallHistoryData>();
 
         public WebBrowserShareScreen()
         {
@@ -184,13 +184,10 @@ namespace GalvelioClient.View
             double scale = AppUtils.GetSystemScale();
             Point p = new Point((targetSize.Width / scale - width) / 2.0, 32.0 * scale);
             p.Offset(-5 * scale, 0);
-            p.X = p.X;
             CustomPopupPlacement placement1 = new CustomPopupPlacement(p, PopupPrimaryAxis.Vertical);
             CustomPopupPlacement placement2 = new CustomPopupPlacement(p, PopupPrimaryAxis.Horizontal);
 
-            CustomPopupPlacement[] ttplaces = new CustomPopupPlacement[] { placement1, placement2 };
-
-            return ttplaces;
+            return new CustomPopupPlacement[] { placement1, placement2 };
         }
 
         /// <summary>
