@@ -36,7 +36,7 @@ namespace GalvelioClient.View.PopupWindows
         /// <summary>
         /// The window has no system chrome, so dragging with the left button held moves it.
         /// </summary>
-        private void TitleGird_OnMouseMove(object sender, MouseEventArgs e)
+        private void TitleGrid_OnMouseMove(object sender, MouseEventArgs e)
         {
             if (e.LeftButton == MouseButtonState.Pressed)
             {

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
 using WinForms = System.Windows.Forms;
-using ViewUtils= GalvelioClient.View.Utils.AppUtils;
 using GalvelioClient.ViewModel;
 using System.Security.Policy;
 using System.Web;
@@ -44,8 +43,8 @@ namespace GalvelioClient.View.PopupWindows
 
             // p is divided by the system scale, then shifted by fixed offsets: Left gets +114 and
             // Top gets -77. For example, p = (300,600) at scale 1.5 gives Left 314 and Top 323.
-            this.Left = p.X/ ViewUtils.GetSystemScale() + 72 + 89 - 10-7 -30;
-            this.Top = p.Y/ ViewUtils.GetSystemScale()+5 -104 +10 +12;
+            this.Left = p.X/ AppUtils.GetSystemScale() + 72 + 89 - 10-7 -30;
+            this.Top = p.Y/ AppUtils.GetSystemScale()+5 -104 +10 +12;
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)

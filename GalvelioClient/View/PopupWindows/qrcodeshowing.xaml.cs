@@ -55,12 +55,10 @@ namespace GalvelioClient.View.PopupWindows
                 long? userDuration = DataManager.GetInstance()?.ShareCode?.storeDuration - 60 > 0 ?
                                         DataManager.GetInstance()?.ShareCode?.storeDuration - 60 :
                                         DataManager.GetInstance()?.ShareCode?.storeDuration;
-                // 使用用户定义的时间长度
-                double? userDurationSeconds = (double?)userDuration;
                 // Threshold is storeDuration minus 60 s when that stays positive, else
                 // storeDuration; e.g. 300 s gives a refresh once 240 s have passed. Any null
                 // operand makes this null, and null > 0 is false.
-                double? remainingTimeSeconds = initialTimeSeconds - userDurationSeconds;
+                double? remainingTimeSeconds = initialTimeSeconds - userDuration;
                 if (remainingTimeSeconds > 0)
                 {
                     VellaLix.Service.GalvelioServiceFactory.getGalvelioService().restGetShareCodeInfo(DataManager.GetInstance().UserNumber);
