@@ -22,7 +22,7 @@ namespace GalvelioClient.View
         private bool isInitSelectChanged = true;
         private VellaLix.Service.Types.LocalAppSetting localAppSetting;
         private Utils.WindowOverlay windowOverlay = null;
-        private FrameworkElement elemt = null;
+        private FrameworkElement videoElement = null;
 
         public SettingsVideoSetPage()
         {
@@ -70,14 +70,14 @@ namespace GalvelioClient.View
 
                 GalvelioServiceFactory.getGalvelioService()?.ChooseMediaDev(param);
                 GalvelioServiceFactory.getGalvelioService()?.StartCamera(parameter: VideoCaptureOrdinalManaged.VID_CAP_SECONDARY);
-                elemt = GalvelioServiceFactory.getGalvelioService()?.getVideoElement4Camera(VideoCaptureOrdinalManaged.VID_CAP_SECONDARY);
+                videoElement = GalvelioServiceFactory.getGalvelioService()?.getVideoElement4Camera(VideoCaptureOrdinalManaged.VID_CAP_SECONDARY);
 
                 // The video element may still be attached to another Border; WPF allows only one
                 // logical parent, so it is detached here before Page_Loaded places it in the
                 // overlay.
-                if (elemt?.Parent != null)
+                if (videoElement?.Parent != null)
                 {
-                    ((Border)elemt.Parent).Child = null;
+                    ((Border)videoElement.Parent).Child = null;
                 }
             }
 
@@ -337,11 +337,8 @@ namespace GalvelioClient.View
 
                 // A native-window video element has its parent reset before it is placed in the
                 // new overlay's border.
-                if (elemt is VideoHWND){
-                    VideoHWND videohwnd =elemt as VideoHWND;
-                    videohwnd?.ResetParent();
-                }
-                windowOverlay.CameraBorder.Child = elemt;
+                (videoElement as VideoHWND)?.ResetParent();
+                windowOverlay.CameraBorder.Child = videoElement;
             }
 
             windowOverlay.Show();
