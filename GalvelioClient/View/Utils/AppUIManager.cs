@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using log4net;
 using GalvelioClient.Service;
+using VellaLix.Module.RestAPI;
 using VellaLix.Service.Types;
 using VellaLix.Utils;
 using VellaLix.Utils.Common;
@@ -454,7 +455,7 @@ namespace GalvelioClient.View.Utils
             // The hotline needs all three: the user did not assign a domain, this is the stock
             // build, and the server address is exactly the public cloud host. A null AddressInfo
             // counts as no assigned domain.
-            bool isShowTorreraCloud = !(add?.isUserAssignDomain ?? false) && !IsCustomApp() && add?.mServerAddress == "cloud.videocloud.example";
+            bool isShowTorreraCloud = !(add?.isUserAssignDomain ?? false) && !IsCustomApp() && add?.mServerAddress == GlobalDefs.TorreRaZoneServerAddress;
 
             // The server switch is read only for the public cloud; elsewhere the hotline stays
             // hidden whatever the config says.
@@ -478,7 +479,7 @@ namespace GalvelioClient.View.Utils
             var add = DatabaseService.GetService().AddressInfo;
             // This is the same cloud test as IsShowService188, but without the server switch, so
             // this number always shows on the public cloud.
-            bool isShowTorreraCloud = !(add?.isUserAssignDomain ?? false) && !IsCustomApp() && DatabaseService.GetService().AddressInfo?.mServerAddress == "cloud.videocloud.example";
+            bool isShowTorreraCloud = !(add?.isUserAssignDomain ?? false) && !IsCustomApp() && add?.mServerAddress == GlobalDefs.TorreRaZoneServerAddress;
             return isShowTorreraCloud;
         }
 
