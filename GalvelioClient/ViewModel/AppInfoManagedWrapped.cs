@@ -12,7 +12,7 @@ namespace GalvelioClient.ViewModel {
     public class AppInfoManagedWrapped : INotifyPropertyChanged{
         public string AppName { get; set; }
         public int category { get; set; }
-        public string categeryDescription { get; set; }
+        public string categoryDescription { get; set; }
         public IntPtr HAppMainWnd { get; set; }
         public Rectangle monitorRect { get; set; }
         public BitmapSource Thumbnail { get; set; }

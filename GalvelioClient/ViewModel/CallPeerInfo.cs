@@ -12,7 +12,7 @@ namespace GalvelioClient.ViewModel
         public String Id { get; set; }
         public String DisplayName { get; set; }
         public String Number { get; set; }
-        public String PortrailUrl { get; set; }
+        public String PortraitUrl { get; set; }
         public EDeviceType DevType { get; set; }
         public CallType Calltype { get; set; }
         public bool ContentOnly { get; set; }
@@ -29,7 +29,7 @@ namespace GalvelioClient.ViewModel
             Id = string.Empty;
             DisplayName = string.Empty;
             Number = string.Empty;
-            PortrailUrl = string.Empty;
+            PortraitUrl = string.Empty;
             DevType = EDeviceType.EDTUnknown;
             Calltype = CallType.CALL_NONE;
             CallFromGalvelio = false;
@@ -47,7 +47,7 @@ namespace GalvelioClient.ViewModel
             this.Id = Id;
             DisplayName = displayName;
             Number = number;
-            PortrailUrl = url;
+            PortraitUrl = url;
             DevType = type;
             Calltype = direction;
             CallFromGalvelio = isCallFromGalvelio;
@@ -62,7 +62,7 @@ namespace GalvelioClient.ViewModel
                 + "Id: " + ((Id == null)? "null" : Id)
                 + ", DisplayName: " + ((DisplayName == null) ? "null" : DisplayName)
                 + ", Number: " + ((Number == null) ? "null" : Number)
-                + ", PortrailUrl: " + ((PortrailUrl == null) ? "null" : PortrailUrl)
+                + ", PortraitUrl: " + ((PortraitUrl == null) ? "null" : PortraitUrl)
                 + ", DevType: " + DevType
                 + ", Calltype: " + Calltype
                 + ", CallFromGalvelio: " + CallFromGalvelio

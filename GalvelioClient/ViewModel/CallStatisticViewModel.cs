@@ -14,10 +14,10 @@ namespace GalvelioClient.ViewModel
     /// </summary>
     class CallStatisticViewModel : GalaSoft.MvvmLight.ObservableObject
     {
-        private ObservableCollection<CallStatictisLineItems> mNetworkDetectStatictis = null;
-        private ObservableCollection<CallStatictisLineItems> mContentStatictis = null;
-        private ObservableCollection<CallStatictisLineItems> mParticipantStatictis = null;
-        private ObservableCollection<CallStatictisLineItems> mMediaEncryptStatistics = null;
+        private ObservableCollection<CallStatisticLineItems> mNetworkDetectStatistics = null;
+        private ObservableCollection<CallStatisticLineItems> mContentStatistics = null;
+        private ObservableCollection<CallStatisticLineItems> mParticipantStatistics = null;
+        private ObservableCollection<CallStatisticLineItems> mMediaEncryptStatistics = null;
         private string mMediaEncryptType = String.Empty;
 
         public CallStatisticViewModel()
@@ -26,53 +26,53 @@ namespace GalvelioClient.ViewModel
         }
   
 
-        public bool HasNetworkDetectStatictis
+        public bool HasNetworkDetectStatistics
         {
             get
             {
                 // Both null and an empty list count as having no entries, so the section stays
                 // hidden until at least one line arrives.
-                return (null != mNetworkDetectStatictis && mNetworkDetectStatictis.Count > 0);
+                return (null != mNetworkDetectStatistics && mNetworkDetectStatistics.Count > 0);
             }
         }
-        public ObservableCollection<CallStatictisLineItems> NetworkDetectStatictis
+        public ObservableCollection<CallStatisticLineItems> NetworkDetectStatistics
         {
             get 
             { 
-                return mNetworkDetectStatictis; 
+                return mNetworkDetectStatistics; 
             }
             set
             {
                 // Has* is only re-announced here, when the whole list is replaced; adding to or
-                // removing from the current collection does not refresh HasNetworkDetectStatictis,
+                // removing from the current collection does not refresh HasNetworkDetectStatistics,
                 // so pass a new collection to show or hide it.
-                mNetworkDetectStatictis = value;
-                RaisePropertyChanged("NetworkDetectStatictis");
+                mNetworkDetectStatistics = value;
+                RaisePropertyChanged("NetworkDetectStatistics");
                 // The names given here must match the property names exactly, including their
                 // spelling, or the bound screen will not update.
-                RaisePropertyChanged("HasNetworkDetectStatictis");
+                RaisePropertyChanged("HasNetworkDetectStatistics");
             }
         }
 
-        public bool HasContentStatictis
+        public bool HasContentStatistics
         {
             get
             {
-                return (null != mContentStatictis && mContentStatictis.Count > 0);
+                return (null != mContentStatistics && mContentStatistics.Count > 0);
             }
         }
-        public ObservableCollection<CallStatictisLineItems> ContentStatictis
+        public ObservableCollection<CallStatisticLineItems> ContentStatistics
         {
             get 
             { 
-                return mContentStatictis; 
+                return mContentStatistics; 
             }
             set
             {
                 // Like the network list, Has* only changes when the collection itself is replaced.
-                mContentStatictis = value;
-                RaisePropertyChanged("ContentStatictis");
-                RaisePropertyChanged("HasContentStatictis");
+                mContentStatistics = value;
+                RaisePropertyChanged("ContentStatistics");
+                RaisePropertyChanged("HasContentStatistics");
             }
         }
 
@@ -80,7 +80,7 @@ namespace GalvelioClient.ViewModel
 		{
             get => mMediaEncryptStatistics != null && mMediaEncryptStatistics.Count > 0; 
         }
-        public ObservableCollection<CallStatictisLineItems> MediaEncryptStatistics
+        public ObservableCollection<CallStatisticLineItems> MediaEncryptStatistics
         {
             get
             {
@@ -109,24 +109,24 @@ namespace GalvelioClient.ViewModel
             }
         }
 
-        public bool HasParticipantStatictis
+        public bool HasParticipantStatistics
         {
             get
             {
-                return (null != mParticipantStatictis && mParticipantStatictis.Count > 0);
+                return (null != mParticipantStatistics && mParticipantStatistics.Count > 0);
             }
         }
-        public ObservableCollection<CallStatictisLineItems> ParticipantStatictis
+        public ObservableCollection<CallStatisticLineItems> ParticipantStatistics
         {
             get 
             { 
-                return mParticipantStatictis; 
+                return mParticipantStatistics; 
             }
             set
             {
-                mParticipantStatictis = value;
-                RaisePropertyChanged("ParticipantStatictis");
-                RaisePropertyChanged("HasParticipantStatictis");
+                mParticipantStatistics = value;
+                RaisePropertyChanged("ParticipantStatistics");
+                RaisePropertyChanged("HasParticipantStatistics");
             }
         }
 

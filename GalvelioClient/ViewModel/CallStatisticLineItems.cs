@@ -5,7 +5,7 @@ namespace GalvelioClient.ViewModel
     /// <summary>
     /// Six text cells of one statistics row. They start as empty strings, never null, until set.
     /// </summary>
-    public class CallStatictisLineItems
+    public class CallStatisticLineItems
     {
         public String mItem1 { get; set; }
         public String mItem2 { get; set; }
@@ -14,7 +14,7 @@ namespace GalvelioClient.ViewModel
         public String mItem5 { get; set; }
         public String mItem6 { get; set; }
 
-        public CallStatictisLineItems()
+        public CallStatisticLineItems()
         {
             mItem1 = String.Empty;
             mItem2 = String.Empty;
