@@ -45,20 +45,20 @@ namespace GalvelioClient.ViewModel
         /// Returns the cached object while the identity matches and reloads it for any other
         /// identity. An empty identity gets a fresh LocalSetting that is never cached.
         /// </summary>
-        public VellaLix.Service.Types.LocalSetting GetLocalSetting(string indentity)
+        public VellaLix.Service.Types.LocalSetting GetLocalSetting(string identity)
         {
-            if (string.IsNullOrEmpty(indentity))
+            if (string.IsNullOrEmpty(identity))
             {
                 Log.Error("account is null");
                 return new VellaLix.Service.Types.LocalSetting();
             }
 
-            if (this.localSetting == null || indentity != this.localSetting?.account)
+            if (this.localSetting == null || identity != this.localSetting?.account)
             {
                 // Defaults come first, so an account with nothing stored, or no service, still
                 // gets a setting.
                 this.localSetting = VellaLix.Service.Types.LocalSetting.DefaultSetting();
-                var result = GalvelioServiceFactory.getGalvelioService()?.dbGetCommonStringInfo("LocalSetting_" + indentity);
+                var result = GalvelioServiceFactory.getGalvelioService()?.dbGetCommonStringInfo("LocalSetting_" + identity);
                 if (!string.IsNullOrEmpty(result))
                 {
                     this.localSetting = JsonUtil.toObject<VellaLix.Service.Types.LocalSetting>(result);
@@ -77,11 +77,11 @@ namespace GalvelioClient.ViewModel
         /// Writes the identity into setting.account before saving. This changes the caller's object
         /// and is what GetLocalSetting's cache check and the old-setting merge compare against.
         /// </summary>
-        public void UpdateLocalSetting(string indentity, VellaLix.Service.Types.LocalSetting setting)
+        public void UpdateLocalSetting(string identity, VellaLix.Service.Types.LocalSetting setting)
         {
-            setting.account = indentity;
-            Log.Info($"UpdateLocalSetting, indentity:{indentity}, {JsonUtil.toJson(setting)}");
-            VellaLix.Service.GalvelioServiceFactory.getGalvelioService().dbUpdateCommonStringInfo("LocalSetting_" + indentity, JsonUtil.toJson(setting));
+            setting.account = identity;
+            Log.Info($"UpdateLocalSetting, identity:{identity}, {JsonUtil.toJson(setting)}");
+            VellaLix.Service.GalvelioServiceFactory.getGalvelioService().dbUpdateCommonStringInfo("LocalSetting_" + identity, JsonUtil.toJson(setting));
         }
 
         public void ResetLocalSetting(string identity)
@@ -112,9 +112,9 @@ namespace GalvelioClient.ViewModel
         /// <summary>
         /// Returns null when nothing is stored for this identity.
         /// </summary>
-        public VellaLix.Module.RestAPI.AccountStatus GetAccountStatus(string indentity)
+        public VellaLix.Module.RestAPI.AccountStatus GetAccountStatus(string identity)
         {
-            var result = VellaLix.Service.GalvelioServiceFactory.getGalvelioService()?.dbGetCommonStringInfo("AccountStatus_" + indentity);
+            var result = VellaLix.Service.GalvelioServiceFactory.getGalvelioService()?.dbGetCommonStringInfo("AccountStatus_" + identity);
             if (string.IsNullOrEmpty(result))
             {
                 return null;
@@ -123,9 +123,9 @@ namespace GalvelioClient.ViewModel
             return JsonUtil.toObject<VellaLix.Module.RestAPI.AccountStatus>(result);
         }
 
-        public void UpdateAccountStatus(string indentity, VellaLix.Module.RestAPI.AccountStatus status)
+        public void UpdateAccountStatus(string identity, VellaLix.Module.RestAPI.AccountStatus status)
         {
-            VellaLix.Service.GalvelioServiceFactory.getGalvelioService().dbUpdateCommonStringInfo("AccountStatus_" + indentity, JsonUtil.toJson(status));
+            VellaLix.Service.GalvelioServiceFactory.getGalvelioService().dbUpdateCommonStringInfo("AccountStatus_" + identity, JsonUtil.toJson(status));
         }
 
         /// <summary>
