@@ -264,8 +264,7 @@ namespace GalvelioClient.Common
                 return;
             }
 
-            var toBeSwitchedLanguageInfo = languageCollection[index];
-            CurrentLanguageInfo = toBeSwitchedLanguageInfo;
+            CurrentLanguageInfo = languageCollection[index];
 
             // Removing and adding again makes WPF reload the dictionary after its Source changes.
             if (Application.Current.Resources.MergedDictionaries.Contains(commonStrDict))

@@ -196,12 +196,11 @@ namespace GalvelioClient.View
         /// </summary>
         public void OnLocationChanged()
         {
-            DependencyObject obj = comboCallHistory;
             myPopup = AppUtils.FindChild<Popup>(this, "PopupCom").FirstOrDefault();
-            Window b = Window.GetWindow(obj);
-            if (b != null)
+            Window window = Window.GetWindow(comboCallHistory);
+            if (window != null)
             {
-                b.LocationChanged += (object sender, EventArgs args) =>
+                window.LocationChanged += (object sender, EventArgs args) =>
                 {
                     var hoffset = myPopup.HorizontalOffset;
                     myPopup.HorizontalOffset = hoffset + 1;

@@ -120,8 +120,6 @@ namespace VellaLix.Module.CTX
         // <summary>返回压缩好的图片数组,如果没有图片返回null </summary>
         public Dictionary<string, MemoryStream> CaptureScreen(System.Drawing.Rectangle rect)
         {
-            Dictionary<string, MemoryStream> files = new Dictionary<string, MemoryStream>();
-
             this.mJpgStreams.Clear();
             BitmapSource bs = ScreenCapture.CopyScreen(rect);
             if (bs == null)
@@ -164,9 +162,7 @@ namespace VellaLix.Module.CTX
             }
 
             this.constructMetadata();
-            files = constructFiles();
-
-            return files;
+            return constructFiles();
         }
 
         //把图片分割成多个碎片
