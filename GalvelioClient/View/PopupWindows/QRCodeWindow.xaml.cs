@@ -80,9 +80,9 @@ namespace GalvelioClient.View.PopupWindows
                 }
             };
 
-            this.IsVisibleChanged += QRcodeShowing_IsVisibleChanged;
+            this.IsVisibleChanged += QRCodeWindow_IsVisibleChanged;
         }
-        private void QRcodeShowing_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        private void QRCodeWindow_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
         }
 
