@@ -21,13 +21,13 @@ namespace UICommons.CustomControl
         }
         public ImageSource NormalImage
         {
-            get { return (ImageSource)GetValue(Normal_CommonButton_Property); }
-            set { SetValue(Normal_CommonButton_Property, value); }
+            get { return (ImageSource)GetValue(Normal_ImageButton_Property); }
+            set { SetValue(Normal_ImageButton_Property, value); }
         }
         public ImageSource DisableImage
         {
-            get { return (ImageSource)GetValue(Disable_CommonButton_Property); }
-            set { SetValue(Disable_CommonButton_Property, value); }
+            get { return (ImageSource)GetValue(Disable_ImageButton_Property); }
+            set { SetValue(Disable_ImageButton_Property, value); }
         }
         public Brush DisableBackground
         {
@@ -49,8 +49,8 @@ namespace UICommons.CustomControl
         }
         public ImageSource HoverImage
         {
-            get { return (ImageSource)GetValue(Hover_CommonButton_Property); }
-            set { SetValue(Hover_CommonButton_Property, value); }
+            get { return (ImageSource)GetValue(Hover_ImageButton_Property); }
+            set { SetValue(Hover_ImageButton_Property, value); }
         }
         public Brush HoverBackground
         {
@@ -69,8 +69,8 @@ namespace UICommons.CustomControl
         }
         public ImageSource PressedImage
         {
-            get { return (ImageSource)GetValue(Pressed_CommonButton_Property); }
-            set { SetValue(Pressed_CommonButton_Property, value); }
+            get { return (ImageSource)GetValue(Pressed_ImageButton_Property); }
+            set { SetValue(Pressed_ImageButton_Property, value); }
         }
         public Brush PressedBackground
         {
@@ -99,16 +99,16 @@ namespace UICommons.CustomControl
         /// Registered under the same names as the CLR wrappers, so XAML can set, style and bind
         /// them by those names.
         /// </summary>
-        public static readonly DependencyProperty Normal_CommonButton_Property = DependencyProperty.Register("NormalImage", typeof(ImageSource), typeof(ImageButton), new FrameworkPropertyMetadata(null));
-        public static readonly DependencyProperty Disable_CommonButton_Property = DependencyProperty.Register("DisableImage", typeof(ImageSource), typeof(ImageButton), new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty Normal_ImageButton_Property = DependencyProperty.Register("NormalImage", typeof(ImageSource), typeof(ImageButton), new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty Disable_ImageButton_Property = DependencyProperty.Register("DisableImage", typeof(ImageSource), typeof(ImageButton), new FrameworkPropertyMetadata(null));
         /// <summary>
         /// The default copies Background's own default, which is null, so a state brush stays null
         /// until it is set or read through its wrapper.
         /// </summary>
         public static readonly DependencyProperty Disable_Background_Property = DependencyProperty.Register("DisableBackground", typeof(Brush), typeof(ImageButton), new FrameworkPropertyMetadata(BackgroundProperty.DefaultMetadata.DefaultValue));
-        public static readonly DependencyProperty Hover_CommonButton_Property = DependencyProperty.Register("HoverImage", typeof(ImageSource), typeof(ImageButton), new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty Hover_ImageButton_Property = DependencyProperty.Register("HoverImage", typeof(ImageSource), typeof(ImageButton), new FrameworkPropertyMetadata(null));
         public static readonly DependencyProperty Hover_Background_Property = DependencyProperty.Register("HoverBackground", typeof(Brush), typeof(ImageButton), new FrameworkPropertyMetadata(BackgroundProperty.DefaultMetadata.DefaultValue));
-        public static readonly DependencyProperty Pressed_CommonButton_Property = DependencyProperty.Register("PressedImage", typeof(ImageSource), typeof(ImageButton), new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty Pressed_ImageButton_Property = DependencyProperty.Register("PressedImage", typeof(ImageSource), typeof(ImageButton), new FrameworkPropertyMetadata(null));
         public static readonly DependencyProperty Pressed_Background_Property = DependencyProperty.Register("PressedBackground", typeof(Brush), typeof(ImageButton), new FrameworkPropertyMetadata(BackgroundProperty.DefaultMetadata.DefaultValue));
     }
 }
