@@ -163,7 +163,7 @@ namespace GalvelioClient.View
         /// Picking an entry, closing the list, or losing focus all close the popup through the same
         /// IsPopupOpen flag.
         /// </summary>
-        private void cbobox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void comboCallHistory_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             DataManager.GetInstance().IsPopupOpen = false;
         }
